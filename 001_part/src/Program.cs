@@ -111,7 +111,8 @@ class Program
         }
 
 
-        while (running)
+        // Ends only by the check after a read: a close answering the line just sent still shows and waits for enter.
+        while (true)
         {
 
 

@@ -65,7 +65,11 @@ namespace EConsole
 		/// </summary>
 		private void ReceiveCallback(IAsyncResult AR)
 		{
-			int received = clientSocket.EndReceive(AR);
+			int received;
+			// A receive ends when the console program closes the connection (0 bytes) or when CloseConsole or
+			// KillConsole (perhaps from OnRead) closed the socket.
+			try { received = clientSocket.EndReceive(AR); } catch (Exception) { return; }
+			if (received == 0) return;
 
 			byte[] dataBuf = new byte[received];
 			Array.Copy(buffer, dataBuf, received);
@@ -91,7 +95,7 @@ namespace EConsole
 					}
 				}
 			}
-			clientSocket.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, ReceiveCallback, null);
+			try { clientSocket.BeginReceive(buffer, 0, buffer.Length, SocketFlags.None, ReceiveCallback, null); } catch (ObjectDisposedException) { }
 		}
 
 		private void SendCallback(IAsyncResult AR)
@@ -228,6 +232,15 @@ namespace EConsole
 		{
 			if (!canWrite){
 				return;
+			}
+			int end = text.LastIndexOf('\n');
+			if (end >= 0)
+			{
+				// The lines up to the last newline end with one, so they go as WriteLine; only the rest goes as Write.
+				WriteLine(text.Substring(0, end));
+				text = text.Substring(end + 1);
+				if (text.Length == 0)
+					return;
 			}
 			byte[] data = Encoding.ASCII.GetBytes(text);
 			SendMSG(msg.Write, 0, data);
