@@ -430,7 +430,7 @@ public class EntityZombie : Entity
                         {
                             if (targetEntityEntity.AttackEntityFrom(new DamageSourceEntity("zombie", this), GetDamageStrength()))
                             {
-                                this.CallRpcPlayAnimation("Bite");
+                                this.RpcPlayAnimation("Bite");
                                 // Random.Range with ints excludes the max, so the sound picks
                                 // flesh1 to flesh3.
                                 AudioManager.GetAudioManager().PlaySound("Impacts/flesh" + UnityEngine.Random.Range(1, 4), this.transform.position + new Vector3(0, 1, 0),1,1);
@@ -499,7 +499,7 @@ public class EntityZombie : Entity
                 {
                     // Clients spawn the ragdoll through the RPC, and the server object is
                     // destroyed 0.1 seconds later.
-                    this.CallRpcRagdoll();
+                    this.RpcRagdoll();
                     SpawnItemsOnDeath();
                     Destroy(gameObject, 0.1f);
                 }

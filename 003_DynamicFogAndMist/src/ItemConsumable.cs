@@ -167,23 +167,23 @@ public class ItemConsumable : Item
         par2.IncreaseHealth(restoreHealth);
 
         if (healBleeding)
-            par2.NetworkisBleeding = false;
+            par2.isBleeding = false;
 
         if (healBrokenLeg)
-            par2.NetworkhasBrokenLeg = false;
+            par2.hasBrokenLeg = false;
 
         if (healInfection)
-            par2.NetworkisInfected = false;
+            par2.isInfected = false;
 
         if (causesInfection)
         {
             if (UnityEngine.Random.Range(0, 3) != 0)
-                par2.NetworkisInfected = true;
+                par2.isInfected = true;
         }
 
-        par2.NetworktickAdrenaline = par2.tickAdrenaline + induceAdrenaline;
+        par2.tickAdrenaline = par2.tickAdrenaline + induceAdrenaline;
         if (par2.tickAdrenaline > 90f)
-            par2.NetworktickAdrenaline = 90f;
+            par2.tickAdrenaline = 90f;
 
         if (returnItemID != -1)
         {

@@ -65,7 +65,7 @@ public class ItemGun : Item
                 if (Input.GetKeyDown(KeyCode.R) && !HasMaxAmmo(par1) && GetAmmoInInventory(par2) > 0)
                 {
                     par2.isAiming = false;
-                    par2.CallCmdSendItemCommand("reload", par2.GetClientCamera().transform.position, par2.GetClientCamera().transform.forward);
+                    par2.CmdSendItemCommand("reload", par2.GetClientCamera().transform.position, par2.GetClientCamera().transform.forward);
 
                     if (gunType == "rifle")
                         par2.PlayAnimationLocally("Player FP Holding Rifle Reload", 2);
@@ -112,7 +112,7 @@ public class ItemGun : Item
         float gunspread = par2.GetGunSpread() * 0.0025F;
         Vector3 direction = Vector3.Slerp(cameraTransform.forward, UnityEngine.Random.onUnitSphere, gunspread);
 
-        par2.CallCmdSendItemCommand("trigger", cameraTransform.position, direction);
+        par2.CmdSendItemCommand("trigger", cameraTransform.position, direction);
         handler.OnBulletFired(par2, par1, this, direction);
 
         if (par2.isLocalPlayer && !par2.isServer)
@@ -224,7 +224,7 @@ public class ItemGun : Item
             entityBullet.NotifyZombies();
 
         par1.DamageItem(1);
-        par2.CallRpcSendItemCommand("bulletfired", par4);
+        par2.RpcSendItemCommand("bulletfired", par4);
     }
 
     public void OnBulletCollision(EntityPlayer par1, ItemStack par2, CurvedRaycastHit par3)
@@ -264,7 +264,7 @@ public class ItemGun : Item
 
         par2.inventory.RemoveItemAmount(ammoItemID, l);
         par1.itemDamage = (ammoMax - k);
-        par2.CallRpcSendItemCommand("reload", new Vector3(0f, 0f, 0f));
+        par2.RpcSendItemCommand("reload", new Vector3(0f, 0f, 0f));
     }
 
     public void ApplyRecoil(float par1, EntityPlayer par2)
