@@ -19,9 +19,8 @@ public class AudioNetworkSync : NetworkBehaviour {
 	public void SendSound(string par1, Vector3 par2, float par3, float par4){
 		//was called server side
 		if (isServer && !isClient) {
-			// This uses the name UNet generates for invoking the ClientRpc below; RpcPlaySound
-			// runs on every client.
-			CallRpcPlaySound (par1, par2, par3, par4);
+			// Calling the ClientRpc below on the server makes RpcPlaySound run on every client.
+			RpcPlaySound (par1, par2, par3, par4);
 		}
 	}
 

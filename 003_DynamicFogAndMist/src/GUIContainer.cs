@@ -140,7 +140,7 @@ public class GUIContainer : MonoBehaviour, GUI {
 				int pixelWid2 = 10;
 				showLore = true;
 				if(Input.GetButtonDown("Drop Items")) {
-					cont.CallCmdDropItemStackInContainerSlotID(slotOver.containerID);
+					cont.CmdDropItemStackInContainerSlotID(slotOver.containerID);
 				}
 				// The tooltip text and size are rebuilt only when the hovered stack changes, not
 				// on every frame.

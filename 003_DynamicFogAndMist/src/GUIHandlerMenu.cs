@@ -26,6 +26,7 @@ public class GUIHandlerMenu : MonoBehaviour
     private int buttonID;
 
     public static GUIHandlerMenu singleton;
+    public static string webHost = "203.0.113.10";
 
     private bool lastConnected = false;
 
@@ -281,7 +282,7 @@ public class GUIHandlerMenu : MonoBehaviour
         try
         {
             WebClient client = new WebClient();
-            Stream stream = client.OpenRead("http://203.0.113.10/uploads/craftingdeadstandalone/NEWS.txt");
+            Stream stream = client.OpenRead("http://" + webHost + "/uploads/craftingdeadstandalone/NEWS.txt");
             StreamReader reader = new StreamReader(stream);
             // The list is cleared only after the stream opened, so a failed connection keeps the
             // earlier news.
@@ -311,7 +312,7 @@ public class GUIHandlerMenu : MonoBehaviour
         try
         {
             WebClient client = new WebClient();
-            Stream stream = client.OpenRead("http://203.0.113.10/uploads/craftingdeadstandalone/CHANGELOG.txt");
+            Stream stream = client.OpenRead("http://" + webHost + "/uploads/craftingdeadstandalone/CHANGELOG.txt");
             StreamReader reader = new StreamReader(stream);
             changelog.Clear();
 
@@ -338,7 +339,7 @@ public class GUIHandlerMenu : MonoBehaviour
         try
         {
             WebClient client = new WebClient();
-            Stream stream = client.OpenRead("http://203.0.113.10/uploads/craftingdeadstandalone/CLIENT.txt");
+            Stream stream = client.OpenRead("http://" + webHost + "/uploads/craftingdeadstandalone/CLIENT.txt");
             StreamReader reader = new StreamReader(stream);
             // A root that is not a JSON object makes this cast throw. The exception is caught, and
             // downloadData keeps its previous value.

@@ -156,7 +156,7 @@ public class GameObjectUtil
 				Debug.DrawRay(segmentStart, segment, Color.red, traceDuration);
 			}
 			segmentStart += segment;
-			travelled += segmentLength * (float)i;
+			travelled += segmentLength;
 			if (travelled >= dropOffDistance)
 			{
 				dropSteps += 1f;
