@@ -1,31 +1,28 @@
 // Part of the plain stand-in for the game engine that these machines lack (stubs/UnityEngine):
-// the object model - Object, GameObject, Component, Transform, Behaviour, MonoBehaviour, coroutine types, attributes.
+// the object model - Object, GameObject, Component, Transform, Behaviour, MonoBehaviour, WaitForSeconds, attributes.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { DontSave = 52 }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
 	[AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-	public class SpaceAttribute : Attribute { public readonly float height; public SpaceAttribute() { height = 8; } public SpaceAttribute(float height) { this.height = height; } }
+	public class SpaceAttribute : Attribute { public SpaceAttribute(float height) { } }
 
 	/// <summary>Base of everything the engine owns. Destroyed objects compare equal to null (the engine's "fake null").</summary>
 	public class Object
 	{
-		static int nextId;
 		[NonSerialized] internal bool destroyed;
-		[NonSerialized] internal int instanceId = ++nextId;
 		[NonSerialized] string objName = "";
-		[field: SerializeField] public HideFlags hideFlags { get; set; }
+		public HideFlags hideFlags { get; set; }
 
 		public string name { get { return GetName(); } set { SetName(value); } }
 		internal virtual string GetName() { return objName; }
 		internal virtual void SetName(string value) { objName = value; }
-		public int GetInstanceID() { return instanceId; }
 
 		internal static bool Alive(Object o) { return !ReferenceEquals(o, null) && !o.destroyed; }
 		public static bool operator ==(Object x, Object y)
@@ -42,26 +39,20 @@ namespace UnityEngine
 			Object o = other as Object;
 			return !ReferenceEquals(o, null) && this == o;
 		}
-		public override int GetHashCode() { return instanceId; }
+		public override int GetHashCode() { return base.GetHashCode(); }
 		public override string ToString() { return Alive(this) ? name + " (" + GetType().FullName + ")" : "null"; }
 
-		internal virtual Object CloneAsset() { Object o = (Object)MemberwiseClone(); o.instanceId = ++nextId; o.destroyed = false; return o; }
-
-		public static T Instantiate<T>(T original) where T : Object { return Engine.Instantiate(original, false, default(Vector3), default(Quaternion), null, false); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return Engine.Instantiate(original, true, position, rotation, null, false); }
-		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return Engine.Instantiate(original, true, position, rotation, parent, false); }
-		public static T Instantiate<T>(T original, Transform parent) where T : Object { return Engine.Instantiate(original, false, default(Vector3), default(Quaternion), parent, false); }
-		public static T Instantiate<T>(T original, Transform parent, bool instantiateInWorldSpace) where T : Object { return Engine.Instantiate(original, false, default(Vector3), default(Quaternion), parent, instantiateInWorldSpace); }
+		public static GameObject Instantiate(GameObject original) { return Engine.Instantiate(original, false, default(Vector3), default(Quaternion)); }
+		public static GameObject Instantiate(GameObject original, Vector3 position, Quaternion rotation) { return Engine.Instantiate(original, true, position, rotation); }
 		public static void Destroy(Object obj) { Engine.QueueDestroy(obj, 0f); }
 		public static void Destroy(Object obj, float t) { Engine.QueueDestroy(obj, t); }
-		public static void DestroyImmediate(Object obj) { Engine.DestroyNow(obj); }
 		public static void DontDestroyOnLoad(Object target)
 		{
 			GameObject go = target as GameObject ?? (target as Component)?.gameObject;
 			if (!Alive(go)) return;
 			go.transform.root.gameObject.dontDestroy = true;
 		}
-		/// <summary>Components (or GameObjects) of type T on active scene objects.</summary>
+		/// <summary>Components of type T on active scene objects.</summary>
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			List<T> found = new List<T>();
@@ -69,12 +60,10 @@ namespace UnityEngine
 			{
 				GameObject go = Engine.objects[i];
 				if (!Alive(go) || !go.activeInHierarchy) continue;
-				if (go is T tg) found.Add(tg);
 				foreach (Component c in go.components) if (c is T t && Alive(c)) found.Add(t);
 			}
 			return found.ToArray();
 		}
-		public static T FindObjectOfType<T>() where T : Object { T[] all = FindObjectsOfType<T>(); return all.Length > 0 ? all[0] : null; }
 	}
 
 	public sealed class GameObject : Object
@@ -84,11 +73,9 @@ namespace UnityEngine
 		[NonSerialized] internal bool activeFlag = true;
 		[NonSerialized] internal bool isAsset;
 		[NonSerialized] internal bool dontDestroy;
-		[NonSerialized] internal bool destroyQueued;
 		[NonSerialized] string tagValue = "Untagged";
 		[NonSerialized] int layerValue;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name) : this(name, null) { }
 		public GameObject(string name, params Type[] components)
 		{
@@ -115,13 +102,11 @@ namespace UnityEngine
 				return true;
 			}
 		}
-		public bool CompareTag(string tag) { return tagValue == tag; }
-		public SceneManagement.Scene scene { get { return isAsset ? default(SceneManagement.Scene) : SceneManagement.SceneManager.GetActiveScene(); } }
 
 		public void SetActive(bool value)
 		{
 			if (value == activeFlag) return;
-			List<GameObject> wereActive = !value && activeInHierarchy ? Engine.ActiveSubtree(this) : null;
+			List<GameObject> wereActive = !value && activeInHierarchy ? Engine.Subtree(this, true) : null;
 			activeFlag = value;
 			if (wereActive != null) Engine.Deactivated(wereActive);
 			if (value && activeInHierarchy) Engine.Activated(this);
@@ -138,30 +123,29 @@ namespace UnityEngine
 			foreach (Component c in components) if (c is T t && !c.destroyed) l.Add(t);
 			return l.ToArray();
 		}
-		public T GetComponentInChildren<T>() { return GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive)
+		public T GetComponentInChildren<T>()
 		{
-			if (!includeInactive && !activeInHierarchy) return default(T);
+			if (!activeInHierarchy) return default(T);
 			T own = GetComponent<T>();
 			if (own != null) return own;
 			foreach (Transform child in transformRef.children.ToArray())
 			{
-				T found = child.go.GetComponentInChildren<T>(includeInactive);
+				T found = child.go.GetComponentInChildren<T>();
 				if (found != null) return found;
 			}
 			return default(T);
 		}
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> l = new List<T>();
-			CollectInChildren(l, includeInactive);
+			CollectInChildren(l);
 			return l.ToArray();
 		}
-		void CollectInChildren<T>(List<T> l, bool includeInactive)
+		void CollectInChildren<T>(List<T> l)
 		{
-			if (!includeInactive && !activeInHierarchy) return;
+			if (!activeInHierarchy) return;
 			l.AddRange(GetComponents<T>());
-			foreach (Transform child in transformRef.children.ToArray()) child.go.CollectInChildren(l, includeInactive);
+			foreach (Transform child in transformRef.children.ToArray()) child.go.CollectInChildren(l);
 		}
 		public T GetComponentInParent<T>()
 		{
@@ -181,12 +165,10 @@ namespace UnityEngine
 		public static GameObject Find(string name)
 		{
 			if (string.IsNullOrEmpty(name)) return null;
-			bool rootOnly = name.StartsWith("/");
-			string[] parts = name.TrimStart('/').Split('/');
+			string[] parts = name.Split('/');
 			string rest = parts.Length > 1 ? string.Join("/", parts, 1, parts.Length - 1) : null;
 			foreach (bool roots in new[] { true, false })
 			{
-				if (!roots && rootOnly) break;
 				for (int i = 0; i < Engine.objects.Count; i++)
 				{
 					GameObject go = Engine.objects[i];
@@ -203,7 +185,6 @@ namespace UnityEngine
 			for (int i = 0; i < Engine.objects.Count; i++) { GameObject go = Engine.objects[i]; if (Alive(go) && go.tagValue == tag && go.activeInHierarchy) return go; }
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
 		public static GameObject[] FindGameObjectsWithTag(string tag)
 		{
 			List<GameObject> l = new List<GameObject>();
@@ -220,15 +201,13 @@ namespace UnityEngine
 		public GameObject gameObject { get { return go; } }
 		public Transform transform { get { return go != null ? go.transformRef : null; } }
 		public string tag { get { return go.tag; } set { go.tag = value; } }
-		public bool CompareTag(string tag) { return go.CompareTag(tag); }
 		internal override string GetName() { return go != null ? go.name : base.GetName(); }
 		internal override void SetName(string value) { if (go != null) go.name = value; else base.SetName(value); }
 
 		public T GetComponent<T>() { return go.GetComponent<T>(); }
 		public T[] GetComponents<T>() { return go.GetComponents<T>(); }
-		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(false); }
-		public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) { return go.GetComponentsInChildren<T>(includeInactive); }
+		public T GetComponentInChildren<T>() { return go.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(); }
 		public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
 		/// <summary>Engine-side work at Awake time (play on awake etc.).</summary>
@@ -264,30 +243,15 @@ namespace UnityEngine
 
 		public static void print(object message) { Debug.Log(message); }
 
-		public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopAllCoroutines() { Engine.StopCoroutines(this); }
+		public void StartCoroutine(IEnumerator routine) { Engine.StartCoroutine(this, routine); }
 		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Engine.CancelInvoke(this, null); }
-		public void CancelInvoke(string methodName) { Engine.CancelInvoke(this, methodName); }
-		public bool IsInvoking(string methodName) { return Engine.IsInvoking(this, methodName); }
 	}
 
-	public class YieldInstruction { }
-	public sealed class WaitForSeconds : YieldInstruction
+	public sealed class WaitForSeconds
 	{
 		internal readonly float seconds;
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-	public sealed class Coroutine : YieldInstruction
-	{
-		internal MonoBehaviour owner;
-		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
-		internal int resumeFrame;
-		internal double resumeTime;
-		internal Coroutine waitingFor;
-		internal bool done;
 	}
 
 	public class Transform : Component, IEnumerable
@@ -301,7 +265,7 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
 		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
 		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
-		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } set { m_LocalRotation = Quaternion.Euler(value); } }
+		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } }
 
 		public Vector3 position
 		{
@@ -313,9 +277,9 @@ namespace UnityEngine
 			get { return parentRef == null ? m_LocalRotation : parentRef.rotation * m_LocalRotation; }
 			set { m_LocalRotation = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 lossyScale { get { return parentRef == null ? m_LocalScale : Vector3.Scale(parentRef.lossyScale, m_LocalScale); } }
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
@@ -324,7 +288,6 @@ namespace UnityEngine
 			Vector3 local = m_LocalPosition + m_LocalRotation * Vector3.Scale(m_LocalScale, p);
 			return parentRef == null ? local : parentRef.TransformPoint(local);
 		}
-		public Vector3 TransformPoint(float x, float y, float z) { return TransformPoint(new Vector3(x, y, z)); }
 		public Vector3 InverseTransformPoint(Vector3 p)
 		{
 			Vector3 q = parentRef == null ? p : parentRef.InverseTransformPoint(p);
@@ -332,8 +295,6 @@ namespace UnityEngine
 			return new Vector3(Div(v.x, m_LocalScale.x), Div(v.y, m_LocalScale.y), Div(v.z, m_LocalScale.z));
 		}
 		static float Div(float a, float b) { return b == 0f ? 0f : a / b; }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public Transform parent { get { return parentRef; } set { SetParent(value, true); } }
 		public Transform root { get { Transform t = this; while (t.parentRef != null) t = t.parentRef; return t; } }
@@ -346,10 +307,8 @@ namespace UnityEngine
 			for (Transform t = parent; t != null; t = t.parentRef) if (t == this) return; // no cycles
 			Vector3 wp = position; Quaternion wr = rotation; Vector3 ws = lossyScale;
 			bool wasActive = go.activeInHierarchy;
-			List<GameObject> wereActive = wasActive && parent != null && !parent.go.activeInHierarchy ? Engine.ActiveSubtree(go) : null;
-			Engine.Detach(this);
-			parentRef = parent;
-			if (parent != null) parent.children.Add(this); else Engine.AddRoot(this);
+			List<GameObject> wereActive = wasActive && parent != null && !parent.go.activeInHierarchy ? Engine.Subtree(go, true) : null;
+			Engine.SetParentRaw(this, parent);
 			if (worldPositionStays)
 			{
 				position = wp; rotation = wr;
@@ -361,15 +320,13 @@ namespace UnityEngine
 			else if (!wasActive && nowActive) Engine.Activated(go);
 		}
 		public int GetSiblingIndex() { List<Transform> l = Siblings(); return l == null ? 0 : l.IndexOf(this); }
-		public void SetSiblingIndex(int index)
+		public void SetAsLastSibling()
 		{
 			List<Transform> l = Siblings();
 			if (l == null) return;
 			l.Remove(this);
-			l.Insert(Math.Max(0, Math.Min(index, l.Count)), this);
+			l.Add(this);
 		}
-		public void SetAsFirstSibling() { SetSiblingIndex(0); }
-		public void SetAsLastSibling() { SetSiblingIndex(int.MaxValue); }
 		List<Transform> Siblings() { return parentRef != null ? parentRef.children : (go.isAsset ? null : Engine.roots); }
 
 		/// <summary>Child by name or by path "B/C" below this transform (inactive children too).</summary>
@@ -387,19 +344,13 @@ namespace UnityEngine
 			}
 			return t;
 		}
-		public bool IsChildOf(Transform parent) { for (Transform t = this; t != null; t = t.parentRef) if (t == parent) return true; return false; }
 
-		public void Translate(Vector3 translation) { position += rotation * translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(float xAngle, float yAngle, float zAngle) { Rotate(new Vector3(xAngle, yAngle, zAngle)); }
-		public void Rotate(Vector3 eulers) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(eulers); }
-		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
-		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
+		public void Rotate(float xAngle, float yAngle, float zAngle) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle); }
+		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 d = worldPosition - position;
-			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d, worldUp);
+			if (d.sqrMagnitude > 1e-12f) rotation = Quaternion.LookRotation(d);
 		}
-		public void LookAt(Transform target) { if (target != null) LookAt(target.position); }
 
 		/// <summary>Enumerates the children by index, as the engine does (live list).</summary>
 		public IEnumerator GetEnumerator() { for (int i = 0; i < children.Count; i++) yield return children[i]; }

@@ -14,7 +14,7 @@ namespace UnityEngine
 		public const float FrameTime = 0.02f;
 
 		/// <summary>Raised at the end of Reset so other parts of the engine (networking) clear their static state.</summary>
-		public static event Action onReset;
+		internal static event Action onReset;
 
 		public static void RegisterScene(int buildIndex, string name, Action build) { Engine.scenes[buildIndex] = new KeyValuePair<string, Action>(name, build); }
 		public static void RegisterLayer(int index, string name) { LayerMask.Register(index, name); }
@@ -64,8 +64,8 @@ namespace UnityEngine
 			Input.ResetState();
 			quitRequested = false;
 			streamingAssetsPath = null;
-			Screen.ResetState(); Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
-			QualitySettings.ResetState(); AudioListener.volume = 1f; Application.runInBackground = false;
+			Cursor.lockState = CursorLockMode.None; Cursor.visible = true;
+			QualitySettings.ResetState();
 			SceneManagement.SceneManager.ResetState();
 			if (onReset != null) onReset();
 		}
@@ -92,7 +92,8 @@ namespace UnityEngine
 		internal static int? pendingScene;
 		internal static int activeScene = -1;
 
-		internal sealed class InvokeEntry { internal MonoBehaviour owner; internal MethodInfo method; internal string name; internal double due; internal float repeat; internal bool cancelled; }
+		internal sealed class InvokeEntry { internal MonoBehaviour owner; internal MethodInfo method; internal double due; internal float repeat; internal bool cancelled; }
+		internal sealed class Coroutine { internal MonoBehaviour owner; internal IEnumerator routine; internal int resumeFrame; internal double resumeTime; internal bool done; }
 
 		internal static void Clear()
 		{
@@ -114,37 +115,24 @@ namespace UnityEngine
 			else roots.Remove(t);
 			t.parentRef = null;
 		}
-		internal static void AddRoot(Transform t) { if (!t.go.isAsset && !t.go.destroyed) roots.Add(t); }
 		internal static void SetParentRaw(Transform t, Transform parent)
 		{
 			Detach(t);
 			t.parentRef = parent;
-			if (parent != null) parent.children.Add(t); else AddRoot(t);
+			if (parent != null) parent.children.Add(t); else if (!t.go.isAsset && !t.go.destroyed) roots.Add(t);
 		}
-		internal static List<GameObject> Subtree(GameObject go)
+		/// <summary>go and the objects below it, parents first (only the active ones when activeOnly).</summary>
+		internal static List<GameObject> Subtree(GameObject go, bool activeOnly)
 		{
 			List<GameObject> l = new List<GameObject>();
+			if (activeOnly && !go.activeInHierarchy) return l;
 			Stack<Transform> st = new Stack<Transform>();
 			st.Push(go.transformRef);
 			while (st.Count > 0)
 			{
 				Transform t = st.Pop();
 				l.Add(t.go);
-				for (int i = t.children.Count - 1; i >= 0; i--) st.Push(t.children[i]);
-			}
-			return l;
-		}
-		internal static List<GameObject> ActiveSubtree(GameObject go)
-		{
-			List<GameObject> l = new List<GameObject>();
-			if (!go.activeInHierarchy) return l;
-			Stack<Transform> st = new Stack<Transform>();
-			st.Push(go.transformRef);
-			while (st.Count > 0)
-			{
-				Transform t = st.Pop();
-				l.Add(t.go);
-				for (int i = t.children.Count - 1; i >= 0; i--) if (t.children[i].go.activeFlag) st.Push(t.children[i]);
+				for (int i = t.children.Count - 1; i >= 0; i--) if (!activeOnly || t.children[i].go.activeFlag) st.Push(t.children[i]);
 			}
 			return l;
 		}
@@ -242,7 +230,6 @@ namespace UnityEngine
 		internal static void CallDisable(MonoBehaviour mb) { if (!mb.enableCalled) return; mb.enableCalled = false; Call(mb, "OnDisable"); }
 
 		static void Queue(GameObject go) { if (pendingSet.Add(go)) pendingActivation.Add(go); }
-		internal static void BeginDefer() { deferDepth++; }
 		internal static void EndDefer()
 		{
 			if (--deferDepth > 0) return;
@@ -267,7 +254,7 @@ namespace UnityEngine
 		internal static void Activated(GameObject go)
 		{
 			if (go.isAsset) return;
-			foreach (GameObject n in ActiveSubtree(go))
+			foreach (GameObject n in Subtree(go, true))
 			{
 				if (deferDepth > 0) Queue(n); else ActivateObject(n);
 			}
@@ -325,44 +312,29 @@ namespace UnityEngine
 		}
 
 		// ---------------------------------------------------------------- coroutines and Invoke
-		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine)
+		/// <summary>Runs the routine to its first yield; it resumes in the next frame, or once a WaitForSeconds has passed.</summary>
+		internal static void StartCoroutine(MonoBehaviour mb, IEnumerator routine)
 		{
-			if (routine == null) return null;
+			if (routine == null) return;
 			if (!Object.Alive(mb) || !mb.go.activeInHierarchy)
 			{
 				Debug.LogError("Coroutine couldn't be started because the the game object '" + (mb.go != null ? mb.go.name : "") + "' is inactive!");
-				return null;
+				return;
 			}
-			Coroutine c = new Coroutine { owner = mb };
-			c.stack.Push(routine);
+			Coroutine c = new Coroutine { owner = mb, routine = routine };
 			coroutines.Add(c);
 			Step(c);
-			return c;
 		}
 		static void Step(Coroutine c)
 		{
-			while (!c.done)
-			{
-				IEnumerator top = c.stack.Peek();
-				bool moved;
-				try { moved = top.MoveNext(); }
-				catch (Exception ex) { LogException(ex, c.owner, "coroutine"); c.done = true; return; }
-				if (c.done) return;
-				if (!moved)
-				{
-					c.stack.Pop();
-					if (c.stack.Count == 0) c.done = true;
-					continue;
-				}
-				object y = top.Current;
-				if (y is IEnumerator nested) { c.stack.Push(nested); continue; }
-				c.resumeFrame = frameCount + 1;
-				c.resumeTime = 0;
-				c.waitingFor = null;
-				if (y is WaitForSeconds w) c.resumeTime = time + w.seconds;
-				else if (y is Coroutine other) c.waitingFor = other;
-				return;
-			}
+			bool moved;
+			try { moved = c.routine.MoveNext(); }
+			catch (Exception ex) { LogException(ex, c.owner, "coroutine"); c.done = true; return; }
+			if (c.done) return;
+			if (!moved) { c.done = true; return; }
+			WaitForSeconds w = c.routine.Current as WaitForSeconds;
+			c.resumeFrame = frameCount + 1;
+			c.resumeTime = w != null ? time + w.seconds : 0;
 		}
 		static void RunCoroutines()
 		{
@@ -371,7 +343,6 @@ namespace UnityEngine
 				if (c.done) continue;
 				if (!Object.Alive(c.owner) || !c.owner.go.activeInHierarchy) { c.done = true; continue; }
 				if (frameCount < c.resumeFrame || time + 1e-6 < c.resumeTime) continue;
-				if (c.waitingFor != null && !c.waitingFor.done) continue;
 				Step(c);
 			}
 			coroutines.RemoveAll(c => c.done);
@@ -382,10 +353,8 @@ namespace UnityEngine
 		{
 			MethodInfo m = FindMethod(mb.GetType(), name);
 			if (m == null) { Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + name + " couldn't be called."); return; }
-			invokes.Add(new InvokeEntry { owner = mb, method = m, name = name, due = time + delay, repeat = repeat });
+			invokes.Add(new InvokeEntry { owner = mb, method = m, due = time + delay, repeat = repeat });
 		}
-		internal static void CancelInvoke(MonoBehaviour mb, string name) { foreach (InvokeEntry e in invokes) if (e.owner == (object)mb && (name == null || e.name == name)) e.cancelled = true; }
-		internal static bool IsInvoking(MonoBehaviour mb, string name) { foreach (InvokeEntry e in invokes) if (!e.cancelled && e.owner == (object)mb && e.name == name) return true; return false; }
 		static void RunInvokes()
 		{
 			foreach (InvokeEntry e in invokes.ToArray())
@@ -395,7 +364,7 @@ namespace UnityEngine
 					if (!Object.Alive(e.owner)) { e.cancelled = true; break; }
 					if (e.repeat > 0) e.due += e.repeat; else e.cancelled = true;
 					try { e.method.Invoke(e.owner, null); }
-					catch (TargetInvocationException ex) { LogException(ex.InnerException ?? ex, e.owner, e.name); }
+					catch (TargetInvocationException ex) { LogException(ex.InnerException ?? ex, e.owner, e.method.Name); }
 				}
 			}
 			invokes.RemoveAll(e => e.cancelled);
@@ -439,7 +408,7 @@ namespace UnityEngine
 		}
 		static void DestroyGameObject(GameObject go)
 		{
-			List<GameObject> nodes = Subtree(go);
+			List<GameObject> nodes = Subtree(go, false);
 			foreach (GameObject n in nodes)
 				if (!n.isAsset && n.activeInHierarchy)
 					foreach (Component c in n.components.ToArray()) if (c is MonoBehaviour mb) CallDisable(mb);
@@ -500,16 +469,9 @@ namespace UnityEngine
 		}
 
 		// ---------------------------------------------------------------- Instantiate
-		internal static T Instantiate<T>(T original, bool setPose, Vector3 pos, Quaternion rot, Transform parent, bool worldSpace) where T : Object
+		internal static GameObject Instantiate(GameObject srcGo, bool setPose, Vector3 pos, Quaternion rot)
 		{
-			if (!Object.Alive(original)) throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject srcGo = original as GameObject ?? (original as Component)?.gameObject;
-			if (srcGo == null)
-			{
-				Object o = original.CloneAsset();
-				o.name = original.name + "(Clone)";
-				return (T)o;
-			}
+			if (!Object.Alive(srcGo)) throw new ArgumentException("The Object you want to instantiate is null.");
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			deferDepth++;
 			GameObject root;
@@ -520,19 +482,11 @@ namespace UnityEngine
 				List<KeyValuePair<object, object>> pairs = new List<KeyValuePair<object, object>>(map);
 				foreach (KeyValuePair<object, object> kv in pairs) if (kv.Key is Component sc) CopySerialized(sc, kv.Value, map);
 				Transform rt = root.transformRef, st = srcGo.transformRef;
-				if (parent != null)
-				{
-					SetParentRaw(rt, parent);
-					if (setPose) { rt.position = pos; rt.rotation = rot; }
-					else if (worldSpace) { rt.position = st.position; rt.rotation = st.rotation; }
-				}
-				else if (setPose) { rt.m_LocalPosition = pos; rt.m_LocalRotation = rot; }
+				if (setPose) { rt.m_LocalPosition = pos; rt.m_LocalRotation = rot; }
 				else { rt.m_LocalPosition = st.position; rt.m_LocalRotation = st.rotation; rt.m_LocalScale = st.lossyScale; }
-				if (parent != null && !root.isAsset && root.activeInHierarchy) Queue(root);
 			}
 			finally { EndDefer(); }
-			if (original is GameObject) return (T)(object)root;
-			return (T)map[original];
+			return root;
 		}
 		static GameObject CloneTree(GameObject src, Transform parentClone, Dictionary<object, object> map)
 		{
@@ -540,7 +494,6 @@ namespace UnityEngine
 			go.activeFlag = src.activeFlag;
 			go.tag = src.tag;
 			go.layer = src.layer;
-			go.hideFlags = src.hideFlags;
 			if (src.transformRef is RectTransform) MakeRect(go);
 			map[src] = go;
 			map[src.transformRef] = go.transformRef;

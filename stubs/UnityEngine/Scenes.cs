@@ -19,7 +19,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-	public enum LoadSceneMode { Single = 0, Additive = 1 }
+	public enum LoadSceneMode { Single = 0 }
 
 	public struct Scene
 	{
@@ -28,8 +28,6 @@ namespace UnityEngine.SceneManagement
 		internal Scene(int index, string name) { m_Index = index; m_Name = name; }
 		public int buildIndex { get { return m_Name == null ? -1 : m_Index; } }
 		public string name { get { return m_Name ?? ""; } }
-		public bool isLoaded { get { return m_Name != null && m_Index == Engine.activeScene; } }
-		public bool IsValid() { return m_Name != null; }
 		public static bool operator ==(Scene a, Scene b) { return a.m_Index == b.m_Index && a.m_Name == b.m_Name; }
 		public static bool operator !=(Scene a, Scene b) { return !(a == b); }
 		public override bool Equals(object o) { return o is Scene s && s == this; }
@@ -42,7 +40,6 @@ namespace UnityEngine.SceneManagement
 		internal static void FireLoaded(Scene s) { if (sceneLoaded != null) sceneLoaded(s, LoadSceneMode.Single); }
 		internal static void ResetState() { sceneLoaded = null; }
 
-		public static int sceneCountInBuildSettings { get { return Engine.scenes.Count; } }
 		public static Scene GetActiveScene()
 		{
 			if (Engine.activeScene < 0 || !Engine.scenes.ContainsKey(Engine.activeScene)) return new Scene(-1, null);
@@ -55,7 +52,5 @@ namespace UnityEngine.SceneManagement
 			foreach (var kv in Engine.scenes) if (kv.Value.Key == sceneName) { Engine.LoadScene(kv.Key); return; }
 			Debug.LogError("Scene '" + sceneName + "' couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.");
 		}
-		public static void LoadScene(string sceneName, LoadSceneMode mode) { LoadScene(sceneName); }
-		public static void LoadScene(int sceneBuildIndex, LoadSceneMode mode) { LoadScene(sceneBuildIndex); }
 	}
 }

@@ -21,9 +21,6 @@ namespace UnityEngine.Networking
 		public NetworkInstanceId netId { get { NetworkIdentity id = Identity; return id == null ? NetworkInstanceId.Zero : id.netId; } }
 		public NetworkConnection connectionToClient { get { NetworkIdentity id = Identity; return id == null ? null : id.connectionToClient; } }
 
-		public virtual void OnStartServer() {}
-		public virtual void OnStartClient() {}
-		public virtual void OnStartLocalPlayer() {}
 		public virtual bool OnSerialize(NetworkWriter writer, bool initialState) { return false; }
 		public virtual void OnDeserialize(NetworkReader reader, bool initialState) {}
 
@@ -40,7 +37,7 @@ namespace UnityEngine.Networking
 		{
 			if (!isServer)
 			{
-				Debug.LogWarning("ClientRpc " + rpcName + " called on un-spawned object " + name);
+				Debug.Log("ClientRpc " + rpcName + " called on un-spawned object " + name);
 				return;
 			}
 			NetworkReader reader = new NetworkReader(writer.ToArray());
@@ -68,9 +65,6 @@ namespace UnityEngine.Networking
 
 	public class NetworkCRC
 	{
-		// Filled by the scripts' static constructors, which run once per process: never cleared.
-		public static Dictionary<string, int> scripts { get; } = new Dictionary<string, int>();
-
-		public static void RegisterBehaviour(string name, int channel) { scripts[name] = channel; }
+		public static void RegisterBehaviour(string name, int channel) {} // nothing here reads the table back
 	}
 }

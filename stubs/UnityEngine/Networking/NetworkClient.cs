@@ -4,19 +4,16 @@ namespace UnityEngine.Networking
 {
 	public class NetworkClient
 	{
-		/// <summary>The server's side of this client's connection, while connected.</summary>
-		private NetworkConnection toServer;
-
 		public static bool active { get; internal set; }
 
-		public bool isConnected { get { return toServer != null; } }
+		public bool isConnected { get; private set; }
 
 		static NetworkClient()
 		{
 			EngineHost.onReset += () => active = false;
 		}
 
-		internal void ConnectLocal() { toServer = NetworkServer.ConnectLocalClient(); }
+		internal void ConnectLocal() { NetworkServer.ConnectLocalClient(); isConnected = true; }
 
 		internal void Disconnect()
 		{
@@ -24,19 +21,13 @@ namespace UnityEngine.Networking
 			{
 				NetworkServer.DisconnectLocalClient();
 			}
-			toServer = null;
+			isConnected = false;
 		}
 
-		/// <summary>Serializes the message and hands it to the server's handler for msgType.</summary>
+		/// <summary>Hands the message to the server's handler for msgType.</summary>
 		public bool Send(short msgType, MessageBase msg)
 		{
-			if (!isConnected)
-			{
-				return false;
-			}
-			NetworkWriter writer = new NetworkWriter();
-			msg.Serialize(writer);
-			return NetworkServer.Deliver(msgType, toServer, writer);
+			return isConnected && NetworkServer.Deliver(msgType);
 		}
 	}
 }

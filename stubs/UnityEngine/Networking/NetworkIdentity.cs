@@ -12,22 +12,11 @@ namespace UnityEngine.Networking
 		public NetworkConnection connectionToClient { get; internal set; }
 		internal bool sceneObject;
 
-		internal void StartServer()
-		{
-			isServer = true;
-			foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>()) behaviour.OnStartServer();
-		}
-
 		/// <summary>Starts the object on the host's local client; the host's own player becomes the local player.</summary>
 		internal void StartClient()
 		{
 			isClient = true;
 			isLocalPlayer = connectionToClient != null && connectionToClient == NetworkServer.localConnection;
-			foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>()) behaviour.OnStartClient();
-			if (isLocalPlayer)
-			{
-				foreach (NetworkBehaviour behaviour in GetComponents<NetworkBehaviour>()) behaviour.OnStartLocalPlayer();
-			}
 		}
 
 		internal void StopClient()

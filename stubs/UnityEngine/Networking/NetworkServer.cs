@@ -67,7 +67,7 @@ namespace UnityEngine.Networking
 			identity.isClient = false;
 			identity.isLocalPlayer = owner != null && owner == localConnection;
 			spawned[identity.netId.Value] = identity;
-			identity.StartServer();
+			identity.isServer = true;
 			if (localConnection != null)
 			{
 				identity.StartClient();
@@ -88,14 +88,13 @@ namespace UnityEngine.Networking
 		}
 
 		/// <summary>The host's local client connects: the objects spawned so far start on it too.</summary>
-		internal static NetworkConnection ConnectLocalClient()
+		internal static void ConnectLocalClient()
 		{
-			localConnection = new NetworkConnection(0, "localClient");
+			localConnection = new NetworkConnection();
 			foreach (NetworkIdentity identity in new List<NetworkIdentity>(spawned.Values))
 			{
 				identity.StartClient();
 			}
-			return localConnection;
 		}
 
 		internal static void DisconnectLocalClient()
@@ -144,15 +143,15 @@ namespace UnityEngine.Networking
 			}
 		}
 
-		internal static bool Deliver(short msgType, NetworkConnection conn, NetworkWriter writer)
+		internal static bool Deliver(short msgType)
 		{
 			NetworkMessageDelegate handler;
 			if (!active || !handlers.TryGetValue(msgType, out handler))
 			{
-				Debug.LogError("Unknown message ID " + msgType + " connId:" + conn.connectionId);
+				Debug.LogError("Unknown message ID " + msgType);
 				return false;
 			}
-			handler(new NetworkMessage { msgType = msgType, conn = conn, reader = new NetworkReader(writer.ToArray()) });
+			handler(new NetworkMessage());
 			return true;
 		}
 	}
