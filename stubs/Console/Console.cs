@@ -30,7 +30,7 @@ public static class Console
 	static long changes;
 	static bool inputEnded;
 	// terminal view: its size and the first buffer row and column it shows
-	static int shownW, shownH, viewTop, viewLeft;
+	static int shownH, viewTop, viewLeft;
 	static string shownTitle, lastFrame;
 	static PosixSignalRegistration resized;
 
@@ -328,7 +328,6 @@ public static class Console
 				sb.Append("\x1b]0;").Append(shownTitle = title).Append('\a');
 			// Every cell of the view is drawn each time, so whatever else was written to the terminal is painted over.
 			sb.Append("\x1b[?25l\x1b[0m");
-			shownW = w;
 			shownH = h;
 			viewTop = Math.Max(Math.Min(viewTop, top), top - h + 1);
 			viewLeft = Math.Max(Math.Min(viewLeft, left), left - w + 1);

@@ -120,7 +120,7 @@ public class NetworkMasterClient : MonoBehaviour
 		room.playerLimit = par3;
 		room.version = SettingsManager.GAME_VERSION;
 		room.official = !string.IsNullOrEmpty(SettingsManager.SERVER_OFFICIAL);
-		RoomRegistry.Entry entry = RoomRegistry.NewEntry(room, par2);
+		RoomRegistry.Entry entry = RoomRegistry.NewEntry(room);
 		if (!Write(rooms =>
 		{
 			rooms.RemoveAll(e => e.room.UUID == room.UUID);

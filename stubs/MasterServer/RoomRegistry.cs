@@ -15,7 +15,6 @@ internal static class RoomRegistry
 	internal sealed class Entry
 	{
 		public MasterMsgTypes.Room room;
-		public bool passworded;
 		public int pid;
 		public long processStartTicks;
 	}
@@ -57,11 +56,11 @@ internal static class RoomRegistry
 		}
 	}
 
-	internal static Entry NewEntry(MasterMsgTypes.Room room, bool passworded)
+	internal static Entry NewEntry(MasterMsgTypes.Room room)
 	{
 		using (Process self = Process.GetCurrentProcess())
 		{
-			return new Entry { room = room, passworded = passworded, pid = self.Id, processStartTicks = self.StartTime.ToUniversalTime().Ticks };
+			return new Entry { room = room, pid = self.Id, processStartTicks = self.StartTime.ToUniversalTime().Ticks };
 		}
 	}
 

@@ -1,21 +1,14 @@
-// Stands in for Steamworks.NET's Callback<T>: a registration for a Steam event. It keeps the
-// delegate; nothing ever dispatches one, as there is no Steam client or overlay here.
+// Stands in for Steamworks.NET's Callback<T>: a registration for a Steam event. Nothing ever
+// dispatches one, as there is no Steam client or overlay here, so it keeps nothing.
 namespace Steamworks
 {
 	public class Callback<T>
 	{
 		public delegate void DispatchDelegate(T param);
 
-		private readonly DispatchDelegate func;
-
-		private Callback(DispatchDelegate dispatch)
-		{
-			func = dispatch;
-		}
-
 		public static Callback<T> Create(DispatchDelegate func)
 		{
-			return new Callback<T>(func);
+			return new Callback<T>();
 		}
 	}
 }

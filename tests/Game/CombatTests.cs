@@ -54,7 +54,8 @@ public class CombatTests
 	public void AutomaticGunsFireWhileFire1IsHeld()
 	{
 		EntityPlayer p = Game.NewGame();
-		foreach (Item item in new[] { Item.AK47, Item.M4A1, Item.UZI, Item.G17 })
+		// AK47 is AUTOMATIC (the same value as FULL_AUTOMATIC), G17 SEMI_AUTOMATIC.
+		foreach (Item item in new[] { Item.AK47, Item.G17 })
 		{
 			ItemGun gun = (ItemGun)item;
 			ItemStack stack = PlayerTests.Give(p, gun);

@@ -1,7 +1,10 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Net;
+using System.Reflection;
 using System.Threading;
+using SimpleJSON;
 using UnityEngine;
 using Xunit;
 
@@ -19,9 +22,38 @@ public static class Game
 	static HttpListener web;
 	public static string webHost;
 
-	public static void Boot(params string[] extra)
+	static Dictionary<FieldInfo, object> settings;
+
+	/// <summary>
+	/// The engine and the game's settings as a new process has them (tests change the settings'
+	/// statics), with the same random numbers each time.
+	/// </summary>
+	public static void NewProcess()
 	{
 		EngineHost.Reset();
+		if (settings == null)
+		{
+			settings = new Dictionary<FieldInfo, object>();
+			foreach (FieldInfo field in typeof(SettingsManager).GetFields(BindingFlags.Public | BindingFlags.Static))
+			{
+				if (!field.IsLiteral && !field.IsInitOnly)
+				{
+					settings[field] = field.GetValue(null);
+				}
+			}
+		}
+		foreach (KeyValuePair<FieldInfo, object> setting in settings)
+		{
+			setting.Key.SetValue(null, setting.Value);
+		}
+		SettingsManager.theSettings = new JSONObject();
+		SettingsManager.theServerConfig = new JSONObject();
+		UnityEngine.Random.InitState(1);
+	}
+
+	public static void Boot(params string[] extra)
+	{
+		NewProcess();
 		folder = Path.Combine(Path.GetTempPath(), "fogtest-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(folder);
 		Directory.SetCurrentDirectory(folder);

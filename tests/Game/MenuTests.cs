@@ -77,40 +77,26 @@ public class MenuTests
 	[Fact]
 	public void G4_OptionsAreSavedAppliedAndReadAtNextStart()
 	{
-		try
-		{
-			Game.Boot();
-			Game.Do("click Canvas/Panel Buttons/Button Options", "frames 2");
-			Game.Do("set " + Menus + "Options/Tab General/Slider Mouse Sensitivity 50");
-			Game.Do("set " + Menus + "Options/Tab General/Toggle Blood false");
-			Game.Do("click " + Menus + "Options/Button Video", "set " + Menus + "Options/Tab Video/Dropdown Quality 2");
-			Game.Do("click " + Menus + "Options/Button Apply", "frames 2");
-			Assert.Equal(0.5f, SettingsManager.MOUSE_SENSITIVITY);
-			Assert.False(SettingsManager.TOGGLE_BLOOD);
-			Assert.Equal(2, QualitySettings.GetQualityLevel());
-			Assert.Equal(50, JSON.Parse(File.ReadAllText("CraftingDead/client.properties"))["mouseSens"].AsInt);
+		Game.Boot();
+		Game.Do("click Canvas/Panel Buttons/Button Options", "frames 2");
+		Game.Do("set " + Menus + "Options/Tab General/Slider Mouse Sensitivity 50");
+		Game.Do("set " + Menus + "Options/Tab General/Toggle Blood false");
+		Game.Do("click " + Menus + "Options/Button Video", "set " + Menus + "Options/Tab Video/Dropdown Quality 2");
+		Game.Do("click " + Menus + "Options/Button Apply", "frames 2");
+		Assert.Equal(0.5f, SettingsManager.MOUSE_SENSITIVITY);
+		Assert.False(SettingsManager.TOGGLE_BLOOD);
+		Assert.Equal(2, QualitySettings.GetQualityLevel());
+		Assert.Equal(50, JSON.Parse(File.ReadAllText("CraftingDead/client.properties"))["mouseSens"].AsInt);
 
-			// The next start-up in the same folder, with the settings a new process starts with.
-			SettingsManager.theSettings = new JSONObject();
-			SettingsManager.MOUSE_SENSITIVITY = 1f;
-			SettingsManager.TOGGLE_BLOOD = true;
-			EngineHost.Reset();
-			GameStart.Boot(new[] { "--user", "Tester", "--master", Path.Combine(Game.folder, "rooms.json"), "--web-host", Game.webHost });
-			EngineHost.RunFrames(5);
-			Assert.Equal(0.5f, SettingsManager.MOUSE_SENSITIVITY);
-			Assert.False(SettingsManager.TOGGLE_BLOOD);
-			Assert.Equal(2, QualitySettings.GetQualityLevel());
-			Game.Do("click Canvas/Panel Buttons/Button Options", "frames 2");
-			Assert.Equal(50f, GameObject.Find(Menus + "Options/Tab General/Slider Mouse Sensitivity").GetComponent<Slider>().value);
-		}
-		finally
-		{
-			SettingsManager.theSettings = new JSONObject();
-			SettingsManager.MOUSE_SENSITIVITY = 1f;
-			SettingsManager.TOGGLE_BLOOD = true;
-			SettingsManager.TEMP_QUALITY = 4;
-			SettingsManager.isClientLoaded = false;
-		}
+		// The next start-up in the same folder.
+		Game.NewProcess();
+		GameStart.Boot(new[] { "--user", "Tester", "--master", Path.Combine(Game.folder, "rooms.json"), "--web-host", Game.webHost });
+		EngineHost.RunFrames(5);
+		Assert.Equal(0.5f, SettingsManager.MOUSE_SENSITIVITY);
+		Assert.False(SettingsManager.TOGGLE_BLOOD);
+		Assert.Equal(2, QualitySettings.GetQualityLevel());
+		Game.Do("click Canvas/Panel Buttons/Button Options", "frames 2");
+		Assert.Equal(50f, GameObject.Find(Menus + "Options/Tab General/Slider Mouse Sensitivity").GetComponent<Slider>().value);
 	}
 
 	[Fact]

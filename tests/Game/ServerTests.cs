@@ -123,7 +123,7 @@ public class ServerTests
 
 		// A public config: the server registers, and the count changes when a player joins.
 		File.WriteAllText("server.properties", Properties("Counted", 40200, false));
-		EngineHost.Reset();
+		Game.NewProcess();
 		GameStart.Boot(new[] { "--server", "--master", Path.Combine(Game.folder, "rooms.json") });
 		EngineHost.RunFrames(10);
 		Assert.Equal(0, (int)WaitForRooms("rooms.json", 1)[0]["room"]["playerCount"]);
@@ -153,7 +153,9 @@ public class ServerTests
 			old["room"]["version"] = "BETA v0.1.2";
 			old["room"]["official"] = false;
 			rooms.Add(old);
-			File.WriteAllText(master, new JsonObject { ["rooms"] = rooms.DeepClone() }.ToJsonString());
+			// Replaced whole, as the servers write it, so that they never read half a file.
+			File.WriteAllText(master + ".test", new JsonObject { ["rooms"] = rooms.DeepClone() }.ToJsonString());
+			File.Move(master + ".test", master, true);
 		}
 		catch
 		{

@@ -1,4 +1,6 @@
+using System.Diagnostics;
 using System.Linq;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.Networking;
 using Xunit;
@@ -14,6 +16,19 @@ public class WorldTests
 	static Transform Chunk(string name) => GameObject.Find("Terrain/" + name).transform;
 
 	static bool Loaded(string name) => Chunk(name).Find("Layer 1").GetChild(0).GetComponent<MeshRenderer>().enabled;
+
+	/// <summary>
+	/// Runs frames until the chunks' grass, read from the files on worker threads, is in place
+	/// (at most 20 s of real time; a busy machine slows the threads, not the frames).
+	/// </summary>
+	static void WaitForGrass()
+	{
+		string[] chunks = { "0-0", "0-1", "0-2", "1-0", "1-1", "1-2", "2-0", "2-1", "2-2" };
+		for (Stopwatch t = Stopwatch.StartNew(); t.ElapsedMilliseconds < 20000 && !chunks.All(c => Chunk(c).Find("Layer 3").childCount == 2); Thread.Sleep(5))
+		{
+			EngineHost.RunFrame();
+		}
+	}
 
 	static Vector3[] LootPoints() => Object.FindObjectsOfType<EntityLootable>()[0].lootPoints.Select(t => t.position).ToArray();
 
@@ -198,6 +213,7 @@ public class WorldTests
 	{
 		Game.NewGame();
 		EngineHost.RunSeconds(1f);
+		WaitForGrass();
 		for (int x = 0; x <= 2; x++)
 		{
 			for (int z = 0; z <= 2; z++)
@@ -221,25 +237,19 @@ public class WorldTests
 	{
 		EntityPlayer player = Game.NewGame();
 		EngineHost.RunSeconds(1f);
+		WaitForGrass();
 		// The 3x3 map is smaller than any view the settings allow (8-30); at 0 the unload radius
 		// is 2 chunks (16 units) from the player's chunk.
 		SettingsManager.DISTANCE_CHUNK = 0;
-		try
-		{
-			player.transform.position = new Vector3(20f, 0f, 20f);
-			EngineHost.RunSeconds(6f);
-			Assert.False(Loaded("0-0"));
-			Assert.False(Loaded("0-1"));
-			Assert.False(Loaded("1-0"));
-			Assert.Equal(0, Chunk("0-0").Find("Layer 3").childCount);
-			Assert.False(Chunk("0-0").Find("Layer 2").gameObject.activeSelf);
-			Assert.True(Loaded("0-2"));
-			Assert.True(Loaded("2-2"));
-		}
-		finally
-		{
-			SettingsManager.DISTANCE_CHUNK = 17;
-		}
+		player.transform.position = new Vector3(20f, 0f, 20f);
+		EngineHost.RunSeconds(6f);
+		Assert.False(Loaded("0-0"));
+		Assert.False(Loaded("0-1"));
+		Assert.False(Loaded("1-0"));
+		Assert.Equal(0, Chunk("0-0").Find("Layer 3").childCount);
+		Assert.False(Chunk("0-0").Find("Layer 2").gameObject.activeSelf);
+		Assert.True(Loaded("0-2"));
+		Assert.True(Loaded("2-2"));
 
 		System.Collections.Generic.HashSet<int> keys = new System.Collections.Generic.HashSet<int>();
 		for (int x = -40; x <= 40; x += 8)
@@ -277,16 +287,9 @@ public class WorldTests
 		Assert.InRange(Mathf.Abs(off.x), 0f, 2f);
 		Assert.InRange(off.y, 0f, 2f);
 		SettingsManager.theSettings.Put("toggleAmbience", (object)false);
-		try
-		{
-			// The wind playing now (1 s clips) ends; no other comes.
-			EngineHost.RunSeconds(1.1f);
-			Assert.Null(PlayedWithin(11f, "Wind"));
-		}
-		finally
-		{
-			SettingsManager.theSettings.Put("toggleAmbience", (object)true);
-		}
+		// The wind playing now (1 s clips) ends; no other comes.
+		EngineHost.RunSeconds(1.1f);
+		Assert.Null(PlayedWithin(11f, "Wind"));
 
 		// A shot at the ground ahead: the gun's sound, a bullet hole and a dirt sound where it hit.
 		Assert.True(player.inventory.AddItemStack(new ItemStack(Item.L96A1.itemID, 1)));
@@ -323,15 +326,8 @@ public class WorldTests
 		DynamicFogAndMist.DynamicFog fog = cam.GetComponent<DynamicFogAndMist.DynamicFog>();
 		Assert.Equal(17 * 0.14f / 20, fog.distance, 4);
 		SettingsManager.DISTANCE_CHUNK = 10;
-		try
-		{
-			Game.Do("frames 1");
-			Assert.Equal(0.07f, fog.distance, 4);
-		}
-		finally
-		{
-			SettingsManager.DISTANCE_CHUNK = 17;
-		}
+		Game.Do("frames 1");
+		Assert.Equal(0.07f, fog.distance, 4);
 	}
 
 	[Fact]
