@@ -114,10 +114,7 @@ public class EntityPlayer : Entity
 			foodLevels.OnUpdate(this);
 			waterLevels.OnUpdate(this);
 
-			if (tickAdrenaline > 0)
-			{
-				tickAdrenaline = tickAdrenaline > 0.05f ? tickAdrenaline - 0.05f : 0;
-			}
+			tickAdrenaline = Mathf.Max(0, tickAdrenaline - 0.05f);
 
 			// Bleeding costs 2 health every 5 seconds.
 			tickBleed += 0.05f;

@@ -5,14 +5,11 @@ using UnityEngine;
 
 public static class Assets
 {
-	/// <summary>Unity's built-in layers and the project's own ones that the scripts name.</summary>
+	/// <summary>The layers the scripts name.</summary>
 	public static void RegisterLayers()
 	{
-		EngineHost.RegisterLayer(0, "Default");
-		EngineHost.RegisterLayer(1, "TransparentFX");
-		EngineHost.RegisterLayer(2, "Ignore Raycast");
+		// Layer 4, which ItemReturnable also uses by number for water.
 		EngineHost.RegisterLayer(4, "Water");
-		EngineHost.RegisterLayer(5, "UI");
 		EngineHost.RegisterLayer(8, "Player");
 		EngineHost.RegisterLayer(9, "Enviorment");
 		EngineHost.RegisterLayer(10, "Enviorment Chunk");

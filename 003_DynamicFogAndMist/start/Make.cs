@@ -52,7 +52,6 @@ public static class Make
 		{
 			go.transform.SetParent(parent, false);
 		}
-		go.layer = 5;
 		return go;
 	}
 
@@ -104,14 +103,14 @@ public static class Make
 		return t;
 	}
 
-	/// <summary>A slider with its label as child "Label".</summary>
-	public static Slider Slider(string name, Transform parent, string label, float min, float max, float value, bool wholeNumbers)
+	/// <summary>A whole-number slider with its label as child "Label".</summary>
+	public static Slider Slider(string name, Transform parent, string label, float min, float max, float value)
 	{
 		GameObject go = UI(name, parent);
 		Slider s = go.AddComponent<Slider>();
 		s.minValue = min;
 		s.maxValue = max;
-		s.wholeNumbers = wholeNumbers;
+		s.wholeNumbers = true;
 		s.value = value;
 		Text("Label", go.transform, label);
 		return s;

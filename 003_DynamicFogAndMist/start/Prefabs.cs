@@ -11,12 +11,12 @@ public static class Prefabs
 {
 	public static GameObject player;
 	public static GameObject zombie;
-	public static GameObject ragdoll;
 	public static GameObject grass;
 	public static GameObject grassTall;
 	public static GameObject audioSourceDefault;
 	public static GameObject[] audioSourcesMapped;
 	public static AudioClip buttonSound;
+	private static GameObject ragdoll;
 
 	public static void Register()
 	{
@@ -80,7 +80,6 @@ public static class Prefabs
 		Make.Layer(go, "Player");
 		go.AddComponent<NetworkIdentity>();
 		go.AddComponent<Animator>();
-		go.AddComponent<Rigidbody>();
 		Make.Box(go, new Vector3(0f, 0.9f, 0f), new Vector3(0.6f, 1.8f, 0.6f));
 
 		Transform model = Make.Obj("Model", go.transform).transform;

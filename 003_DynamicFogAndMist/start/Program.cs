@@ -307,20 +307,20 @@ public static class GameStart
 		return null;
 	}
 
-	private static bool Set(GameObject target, string value)
+	private static void Set(GameObject target, string value)
 	{
 		Slider slider = target.GetComponent<Slider>();
 		if (slider != null)
 		{
 			slider.value = float.Parse(value, CultureInfo.InvariantCulture);
-			return true;
+			return;
 		}
 		Toggle toggle = target.GetComponent<Toggle>();
 		if (toggle != null)
 		{
 			string v = value.ToLowerInvariant();
 			toggle.isOn = v == "true" || v == "1" || v == "on" || v == "yes";
-			return true;
+			return;
 		}
 		Dropdown dropdown = target.GetComponent<Dropdown>();
 		if (dropdown != null)
@@ -331,36 +331,29 @@ public static class GameStart
 				index = dropdown.options.FindIndex(o => o.text == value);
 				if (index < 0)
 				{
-					return false;
+					return;
 				}
 			}
 			dropdown.value = index;
-			return true;
+			return;
 		}
 		InputField input = target.GetComponent<InputField>();
 		if (input != null)
 		{
 			input.text = value;
-			return true;
 		}
-		return false;
 	}
 
 	/// <summary>Every active Text of the scene, in hierarchy order, one line "path: text".</summary>
 	private static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
-		List<Transform> roots = new List<Transform>();
 		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
 		{
-			if (t.parent == null && !roots.Contains(t))
+			if (t.parent == null)
 			{
-				roots.Add(t);
+				ScreenOf(t, t.name, sb);
 			}
-		}
-		foreach (Transform root in roots)
-		{
-			ScreenOf(root, root.name, sb);
 		}
 		return sb.ToString();
 	}

@@ -44,7 +44,6 @@ public static class SceneMap
 		GameObject cam = Make.Obj("Player Camera", null, new Vector3(0f, 1.2f, 0f));
 		cam.tag = "PlayerCamera";
 		cam.AddComponent<Camera>();
-		cam.AddComponent<AudioListener>();
 		cam.AddComponent<DynamicFogAndMist.DynamicFog>();
 		cam.AddComponent<PostProcessingBehaviour>();
 		cam.AddComponent<ClientCamera>();
@@ -118,10 +117,6 @@ public static class SceneMap
 
 		GameObject town = Make.Obj("Town", buildings.transform);
 		GameObject house = Make.Obj("House", town.transform, new Vector3(40f, 3f, 0f));
-
-		GameObject roof = Make.Obj("Roof", house.transform, new Vector3(0f, 3f, 0f));
-		Make.Layer(roof, "Enviorment");
-		Make.Box(roof, Vector3.zero, new Vector3(8f, 0.3f, 8f));
 
 		GameObject doorObject = Make.Obj("Door", house.transform, new Vector3(-4f, 0f, 0f));
 		Make.Layer(doorObject, "Enviorment");

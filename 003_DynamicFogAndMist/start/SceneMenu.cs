@@ -12,12 +12,10 @@ public static class SceneMenu
 		GameObject cam = Make.Obj("Main Camera", null, new Vector3(0f, 10f, 0f));
 		cam.tag = "MainCamera";
 		cam.AddComponent<Camera>();
-		cam.AddComponent<AudioListener>();
 		cam.AddComponent<PostProcessingBehaviour>();
 		cam.AddComponent<MenuCamera>();
 
 		GameObject canvas = Make.UI("Canvas", null);
-		canvas.AddComponent<Canvas>();
 		GUIHandlerMenu handler = canvas.AddComponent<GUIHandlerMenu>();
 		handler.buttonSound = Prefabs.buttonSound;
 
@@ -147,7 +145,7 @@ public static class SceneMenu
 	/// <summary>A slider bound to a setting, with its value mirrored into child "Value".</summary>
 	private static void Slider(Transform tab, string name, string label, string setting, float min, float max, float value)
 	{
-		Slider slider = Make.Slider(name, tab, label, min, max, value, true);
+		Slider slider = Make.Slider(name, tab, label, min, max, value);
 		SettingEvent settingEvent = slider.gameObject.AddComponent<SettingEvent>();
 		settingEvent.settingTag = setting;
 		Text valueText = Make.Text("Value", slider.transform, string.Empty + value);
