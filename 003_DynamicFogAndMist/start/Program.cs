@@ -114,7 +114,7 @@ public static class GameStart
 			case "click":
 			case "click-right":
 			{
-				GameObject target = GameObject.Find(rest);
+				GameObject target = FindPath(rest);
 				if (target == null)
 				{
 					return Fail("no active object at " + rest);
@@ -124,7 +124,7 @@ public static class GameStart
 			}
 			case "hover":
 			{
-				GameObject target = GameObject.Find(rest);
+				GameObject target = FindPath(rest);
 				if (target == null)
 				{
 					return Fail("no active object at " + rest);
@@ -291,12 +291,80 @@ public static class GameStart
 		return chain;
 	}
 
+	/// <summary>
+	/// The first active object at a scene path from a root down, as GameObject.Find takes it, where a
+	/// segment "Name#N" names the N-th (from 0) of the siblings called Name, active or not.
+	/// </summary>
+	private static GameObject FindPath(string path, Transform parent = null)
+	{
+		string[] parts = path.Split('/', 2);
+		List<Transform> siblings = Children(parent);
+		string[] segments = Segments(siblings);
+		for (int i = 0; i < siblings.Count; i++)
+		{
+			Transform t = siblings[i];
+			if (parts[0] == t.name || parts[0] == segments[i])
+			{
+				GameObject found = parts.Length > 1 ? FindPath(parts[1], t) : t.gameObject.activeInHierarchy ? t.gameObject : null;
+				if (found != null)
+				{
+					return found;
+				}
+			}
+		}
+		return null;
+	}
+
+	/// <summary>The active roots of the scene when parent is null, else parent's children, in sibling order.</summary>
+	private static List<Transform> Children(Transform parent)
+	{
+		List<Transform> children = new List<Transform>();
+		if (parent == null)
+		{
+			children.AddRange(Array.FindAll(UnityEngine.Object.FindObjectsOfType<Transform>(), t => t.parent == null));
+		}
+		else
+		{
+			for (int i = 0; i < parent.childCount; i++)
+			{
+				children.Add(parent.GetChild(i));
+			}
+		}
+		return children;
+	}
+
+	/// <summary>
+	/// The path segment of each sibling: its name, with "#N" (its index from 0 among the siblings of
+	/// that name) where siblings share the name.
+	/// </summary>
+	private static string[] Segments(List<Transform> siblings)
+	{
+		Dictionary<string, int> count = new Dictionary<string, int>();
+		foreach (Transform t in siblings)
+		{
+			int n;
+			count.TryGetValue(t.name, out n);
+			count[t.name] = n + 1;
+		}
+		Dictionary<string, int> seen = new Dictionary<string, int>();
+		string[] segments = new string[siblings.Count];
+		for (int i = 0; i < siblings.Count; i++)
+		{
+			string name = siblings[i].name;
+			int index;
+			seen.TryGetValue(name, out index);
+			seen[name] = index + 1;
+			segments[i] = count[name] > 1 ? name + "#" + index : name;
+		}
+		return segments;
+	}
+
 	/// <summary>The longest leading part of "PATH VALUE" that names an active object is the path.</summary>
 	private static GameObject FindWithValue(string rest, out string value)
 	{
 		for (int cut = rest.LastIndexOf(' '); cut > 0; cut = rest.LastIndexOf(' ', cut - 1))
 		{
-			GameObject go = GameObject.Find(rest.Substring(0, cut));
+			GameObject go = FindPath(rest.Substring(0, cut));
 			if (go != null)
 			{
 				value = rest.Substring(cut + 1);
@@ -344,16 +412,18 @@ public static class GameStart
 		}
 	}
 
-	/// <summary>Every active Text of the scene, in hierarchy order, one line "path: text".</summary>
+	/// <summary>
+	/// Every active Text of the scene, in hierarchy order, one line "path: text". A segment of the
+	/// path is "Name#N" where siblings share the name, as FindPath reads it.
+	/// </summary>
 	private static string Screen()
 	{
 		StringBuilder sb = new StringBuilder();
-		foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>())
+		List<Transform> roots = Children(null);
+		string[] segments = Segments(roots);
+		for (int i = 0; i < roots.Count; i++)
 		{
-			if (t.parent == null)
-			{
-				ScreenOf(t, t.name, sb);
-			}
+			ScreenOf(roots[i], segments[i], sb);
 		}
 		return sb.ToString();
 	}
@@ -369,10 +439,11 @@ public static class GameStart
 		{
 			sb.Append(path).Append(": ").Append((text.text ?? string.Empty).Replace("\r", string.Empty).Replace("\n", "\\n")).Append('\n');
 		}
-		for (int i = 0; i < t.childCount; i++)
+		List<Transform> children = Children(t);
+		string[] segments = Segments(children);
+		for (int i = 0; i < children.Count; i++)
 		{
-			Transform child = t.GetChild(i);
-			ScreenOf(child, path + "/" + child.name, sb);
+			ScreenOf(children[i], path + "/" + segments[i], sb);
 		}
 	}
 }

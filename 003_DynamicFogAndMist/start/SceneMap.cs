@@ -1,8 +1,8 @@
-// Scene 2, "map": the terrain chunks x,z in 0..2 (8 units wide, surface at y 0) under the
-// TerrainManager, the higher ground around them, water, a water pump, a house with a door and
-// loot points under the BuildingManager, the zombie spawner, the chat manager, the ground item
-// holder, the player camera, the ambience emitter and the in-game GUI (GUIManager with the HUD,
-// inventory, pause and death windows).
+// Scene 2, "map": a square world of terrain chunks "x-z" (8 units wide, the ground at y 3) under
+// the TerrainManager, the player's start position in its middle, water, a water pump, one lootable
+// building with a door per loot type under the BuildingManager, the zombie spawner, the chat
+// manager, the ground item holder, the player camera, the ambience emitter and the in-game GUI
+// (GUIManager with the HUD, inventory, pause and death windows).
 using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.PostProcessing;
@@ -13,19 +13,27 @@ public static class SceneMap
 	private static readonly Color slotColor = new Color(0.2f, 0.2f, 0.2f, 0.8f);
 	private static readonly Color slotHeldColor = new Color(0.3f, 0.6f, 0.3f, 0.8f);
 
+	/// <summary>Chunks along each side of the world.</summary>
+	public const int worldChunks = 80;
+
+	/// <summary>The ground's height: GameObjectUtil.GetGroundLevelPosition takes ground at y 3 or more.</summary>
+	public const float groundLevel = 3f;
+
+	/// <summary>The player's start position: the middle of the world, on the ground of chunk 40-40.</summary>
+	public static readonly Vector3 spawn = new Vector3(8 * (worldChunks / 2) + 4, groundLevel, 8 * (worldChunks / 2) + 4);
+
 	public static void Build()
 	{
-		Terrain();
-		Ground();
+		Make.Obj("Start Position", null, spawn).AddComponent<NetworkStartPosition>();
 
-		GameObject water = Make.Obj("Water", null, new Vector3(8f, -2f, 1f));
+		GameObject water = Make.Obj("Water", null, spawn + new Vector3(8f, -2f, 1f));
 		Make.Layer(water, "Water");
 		Make.BoxFromCorner(water, new Vector3(6f, 2.2f, 6f));
 		ImpactMaterial splash = water.AddComponent<ImpactMaterial>();
 		splash.effectName = "Impact Water Ring";
 		splash.soundNames = new string[0];
 
-		GameObject pump = Make.Obj("Water Pump", null, new Vector3(6f, 0f, 2f));
+		GameObject pump = Make.Obj("Water Pump", null, spawn + new Vector3(6f, 0f, 2f));
 		Make.Box(pump, new Vector3(0f, 0.6f, 0f), new Vector3(0.4f, 1.2f, 0.4f));
 		pump.AddComponent<EntityWaterPump>();
 
@@ -41,7 +49,7 @@ public static class SceneMap
 
 		Make.Obj("GroundItemManager", null).tag = "GroundItemManager";
 
-		GameObject cam = Make.Obj("Player Camera", null, new Vector3(0f, 1.2f, 0f));
+		GameObject cam = Make.Obj("Player Camera", null, spawn + new Vector3(0f, 1.2f, 0f));
 		cam.tag = "PlayerCamera";
 		cam.AddComponent<Camera>();
 		cam.AddComponent<DynamicFogAndMist.DynamicFog>();
@@ -53,11 +61,14 @@ public static class SceneMap
 		emitter.soundsBirds = new AudioClip[] { Make.Clip("Birds 1"), Make.Clip("Birds 2") };
 
 		Gui();
+		// Last, so the engine's searches by tag find the objects above before the many chunks.
+		Terrain();
 	}
 
 	/// <summary>
-	/// Chunk "x-z" at (8x, 0, 8z): "Layer 1" holds the chunk mesh (tag "Chunk", layer
-	/// "Enviorment Chunk", hidden until loaded), "Layer 2" its objects (off until loaded).
+	/// Chunk "x-z" at (8x, 0, 8z), x and z from 0 to worldChunks - 1: "Layer 1" holds the chunk mesh
+	/// (tag "Chunk", layer "Enviorment Chunk", its top at groundLevel, hidden until loaded), "Layer 2"
+	/// its objects (off until loaded).
 	/// </summary>
 	private static void Terrain()
 	{
@@ -68,46 +79,23 @@ public static class SceneMap
 		manager.prefabGrass = Prefabs.grass;
 		manager.prefabGrassTall = Prefabs.grassTall;
 
-		for (int x = 0; x <= 2; x++)
+		for (int x = 0; x < worldChunks; x++)
 		{
-			for (int z = 0; z <= 2; z++)
+			for (int z = 0; z < worldChunks; z++)
 			{
 				GameObject chunk = Make.Obj(x + "-" + z, terrain.transform, new Vector3(8 * x, 0f, 8 * z));
 				GameObject mesh = Make.Obj("Chunk Mesh", Make.Obj("Layer 1", chunk.transform).transform);
 				mesh.tag = "Chunk";
 				Make.Layer(mesh, "Enviorment Chunk");
 				mesh.AddComponent<MeshRenderer>().enabled = false;
-				Make.Box(mesh, new Vector3(4f, -0.5f, 4f), new Vector3(8f, 1f, 8f));
+				Make.Box(mesh, new Vector3(4f, groundLevel - 0.5f, 4f), new Vector3(8f, 1f, 8f));
 				Make.Obj("Layer 2", chunk.transform).SetActive(false);
 			}
 		}
 	}
 
 	/// <summary>
-	/// The land around the chunks, 3 units higher, out to 250 units: where zombies find ground to
-	/// spawn on (layer "Enviorment Chunk", a name with "Chunk", y of 3 or more).
-	/// </summary>
-	private static void Ground()
-	{
-		GameObject ground = Make.Obj("Ground", null);
-		// A 0.1 gap keeps the chunks' edges (the spawn at 0,0 among them) free of this higher land, so
-		// TerrainManager's downward ray there finds the chunk.
-		GroundPart(ground, "Ground Chunk North", new Vector3(-250f, -7f, 24.1f), new Vector3(500f, 10f, 225.9f));
-		GroundPart(ground, "Ground Chunk South", new Vector3(-250f, -7f, -250f), new Vector3(500f, 10f, 249.9f));
-		GroundPart(ground, "Ground Chunk East", new Vector3(24.1f, -7f, 0f), new Vector3(225.9f, 10f, 24f));
-		GroundPart(ground, "Ground Chunk West", new Vector3(-250f, -7f, 0f), new Vector3(249.9f, 10f, 24f));
-	}
-
-	private static void GroundPart(GameObject ground, string name, Vector3 corner, Vector3 size)
-	{
-		GameObject part = Make.Obj(name, ground.transform, corner);
-		Make.Layer(part, "Enviorment Chunk");
-		Make.BoxFromCorner(part, size);
-	}
-
-	/// <summary>
-	/// BuildingManager / "Town" / "House": the house (EntityHouse 0 with door 0, EntityLootable with
-	/// three loot points), 40 units from the spawn.
+	/// BuildingManager / "Town" / one building per loot type, 40 to 57 units from the spawn.
 	/// </summary>
 	private static void Buildings()
 	{
@@ -115,8 +103,22 @@ public static class SceneMap
 		buildings.AddComponent<NetworkIdentity>();
 		buildings.AddComponent<BuildingManager>();
 
-		GameObject town = Make.Obj("Town", buildings.transform);
-		GameObject house = Make.Obj("House", town.transform, new Vector3(40f, 3f, 0f));
+		Transform town = Make.Obj("Town", buildings.transform).transform;
+		Building(town, "House", 0, LootType.RESIDENTAL, new Vector3(40f, 0f, 0f));
+		Building(town, "Villa", 1, LootType.RESIDENTAL_RARE, new Vector3(-40f, 0f, 0f));
+		Building(town, "Workshop", 2, LootType.INDUSTRIAL, new Vector3(0f, 0f, 40f));
+		Building(town, "Clinic", 3, LootType.MEDICAL, new Vector3(0f, 0f, -40f));
+		Building(town, "Police Station", 4, LootType.POLICE, new Vector3(40f, 0f, 40f));
+		Building(town, "Barracks", 5, LootType.MILITARY, new Vector3(-40f, 0f, -40f));
+	}
+
+	/// <summary>
+	/// A building at that offset from the spawn: EntityHouse with door 0 on its west side,
+	/// EntityLootable with six loot points on its floor.
+	/// </summary>
+	private static void Building(Transform town, string name, int houseID, LootType lootType, Vector3 offset)
+	{
+		GameObject house = Make.Obj(name, town, spawn + offset);
 
 		GameObject doorObject = Make.Obj("Door", house.transform, new Vector3(-4f, 0f, 0f));
 		Make.Layer(doorObject, "Enviorment");
@@ -125,17 +127,17 @@ public static class SceneMap
 		door.doorID = 0;
 
 		EntityHouse entityHouse = house.AddComponent<EntityHouse>();
-		entityHouse.houseID = 0;
+		entityHouse.houseID = houseID;
 		entityHouse.doors = new EntityDoor[] { door };
 
 		EntityLootable lootable = house.AddComponent<EntityLootable>();
-		lootable.lootType = LootType.RESIDENTAL;
-		lootable.lootPoints = new Transform[]
+		lootable.lootType = lootType;
+		lootable.lootPoints = new Transform[6];
+		for (int i = 0; i < 6; i++)
 		{
-			Make.Obj("Loot Point (0)", house.transform, new Vector3(-2f, 0f, -2f)).transform,
-			Make.Obj("Loot Point (1)", house.transform, new Vector3(2f, 0f, -2f)).transform,
-			Make.Obj("Loot Point (2)", house.transform, new Vector3(2f, 0f, 2f)).transform,
-		};
+			Vector3 point = new Vector3(-3f + 3f * (i % 3), 0f, i < 3 ? -2f : 2f);
+			lootable.lootPoints[i] = Make.Obj("Loot Point (" + i + ")", house.transform, point).transform;
+		}
 	}
 
 	private static void Gui()

@@ -98,7 +98,7 @@ namespace UnityEngine
 			get
 			{
 				if (destroyed) return false;
-				for (Transform t = transformRef; t != null; t = t.parentRef) if (!t.go.activeFlag) return false;
+				for (Transform t = transformRef; !ReferenceEquals(t, null); t = t.parentRef) if (!t.go.activeFlag) return false;
 				return true;
 			}
 		}
@@ -262,20 +262,24 @@ namespace UnityEngine
 		[SerializeField] internal Quaternion m_LocalRotation = Quaternion.identity;
 		[SerializeField] internal Vector3 m_LocalScale = Vector3.one;
 
-		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; } }
-		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; } }
-		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; } }
+		/// <summary>When this transform's own pose or parent last changed (a count of Engine.poseChanges): a collider keeps its world box until it or one above it changes.</summary>
+		[NonSerialized] internal int poseChanged;
+		internal void PoseChanged() { poseChanged = ++Engine.poseChanges; }
+
+		public Vector3 localPosition { get { return m_LocalPosition; } set { m_LocalPosition = value; PoseChanged(); } }
+		public Quaternion localRotation { get { return m_LocalRotation; } set { m_LocalRotation = value; PoseChanged(); } }
+		public Vector3 localScale { get { return m_LocalScale; } set { m_LocalScale = value; PoseChanged(); } }
 		public Vector3 localEulerAngles { get { return m_LocalRotation.eulerAngles; } }
 
 		public Vector3 position
 		{
 			get { return parentRef == null ? m_LocalPosition : parentRef.TransformPoint(m_LocalPosition); }
-			set { m_LocalPosition = parentRef == null ? value : parentRef.InverseTransformPoint(value); }
+			set { m_LocalPosition = parentRef == null ? value : parentRef.InverseTransformPoint(value); PoseChanged(); }
 		}
 		public Quaternion rotation
 		{
 			get { return parentRef == null ? m_LocalRotation : parentRef.rotation * m_LocalRotation; }
-			set { m_LocalRotation = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value; }
+			set { m_LocalRotation = parentRef == null ? value : Quaternion.Inverse(parentRef.rotation) * value; PoseChanged(); }
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } }
 		public Vector3 lossyScale { get { return parentRef == null ? m_LocalScale : Vector3.Scale(parentRef.lossyScale, m_LocalScale); } }
@@ -312,8 +316,8 @@ namespace UnityEngine
 			if (worldPositionStays)
 			{
 				position = wp; rotation = wr;
-				if (parent != null) { Vector3 ps = parent.lossyScale; m_LocalScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z)); }
-				else m_LocalScale = ws;
+				if (parent != null) { Vector3 ps = parent.lossyScale; localScale = new Vector3(Div(ws.x, ps.x), Div(ws.y, ps.y), Div(ws.z, ps.z)); }
+				else localScale = ws;
 			}
 			bool nowActive = go.activeInHierarchy;
 			if (wasActive && !nowActive) Engine.Deactivated(wereActive);
@@ -345,7 +349,7 @@ namespace UnityEngine
 			return t;
 		}
 
-		public void Rotate(float xAngle, float yAngle, float zAngle) { m_LocalRotation = m_LocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle); }
+		public void Rotate(float xAngle, float yAngle, float zAngle) { localRotation = m_LocalRotation * Quaternion.Euler(xAngle, yAngle, zAngle); }
 		public void LookAt(Vector3 worldPosition)
 		{
 			Vector3 d = worldPosition - position;

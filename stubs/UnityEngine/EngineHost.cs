@@ -86,7 +86,7 @@ namespace UnityEngine
 		static readonly List<GameObject> pendingActivation = new List<GameObject>();
 		static readonly HashSet<GameObject> pendingSet = new HashSet<GameObject>();
 
-		internal static int assetBuildDepth, deferDepth, frameCount;
+		internal static int assetBuildDepth, deferDepth, frameCount, poseChanges;
 		internal static double time;
 		internal static bool inFrame, loadingScene, dirty;
 		internal static int? pendingScene;
@@ -119,6 +119,7 @@ namespace UnityEngine
 		{
 			Detach(t);
 			t.parentRef = parent;
+			t.PoseChanged();
 			if (parent != null) parent.children.Add(t); else if (!t.go.isAsset && !t.go.destroyed) roots.Add(t);
 		}
 		/// <summary>go and the objects below it, parents first (only the active ones when activeOnly).</summary>
@@ -484,6 +485,7 @@ namespace UnityEngine
 				Transform rt = root.transformRef, st = srcGo.transformRef;
 				if (setPose) { rt.m_LocalPosition = pos; rt.m_LocalRotation = rot; }
 				else { rt.m_LocalPosition = st.position; rt.m_LocalRotation = st.rotation; rt.m_LocalScale = st.lossyScale; }
+				rt.PoseChanged();
 			}
 			finally { EndDefer(); }
 			return root;

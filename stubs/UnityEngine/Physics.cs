@@ -36,14 +36,25 @@ namespace UnityEngine
 	{
 		/// <summary>World-space axis-aligned box of the collider.</summary>
 		internal abstract void WorldBox(out Vector3 min, out Vector3 max);
+
+		[NonSerialized] Vector3 boxMin, boxMax;
+		[NonSerialized] internal int boxAt = -1;
+		/// <summary>WorldBox, worked out again only when this collider's box or a transform from here up has changed since.</summary>
+		internal void CachedBox(out Vector3 min, out Vector3 max)
+		{
+			bool fresh = boxAt >= 0;
+			for (Transform t = transform; fresh && !ReferenceEquals(t, null); t = t.parentRef) fresh = t.poseChanged <= boxAt;
+			if (!fresh) { WorldBox(out boxMin, out boxMax); boxAt = Engine.poseChanges; }
+			min = boxMin; max = boxMax;
+		}
 	}
 
 	public class BoxCollider : Collider
 	{
 		[SerializeField] Vector3 m_Center;
 		[SerializeField] Vector3 m_Size = Vector3.one;
-		public Vector3 center { get { return m_Center; } set { m_Center = value; } }
-		public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+		public Vector3 center { get { return m_Center; } set { m_Center = value; boxAt = -1; } }
+		public Vector3 size { get { return m_Size; } set { m_Size = value; boxAt = -1; } }
 		internal override void WorldBox(out Vector3 min, out Vector3 max)
 		{
 			Vector3 h = m_Size * 0.5f;
@@ -62,7 +73,7 @@ namespace UnityEngine
 
 		static bool Usable(Collider c, int layerMask)
 		{
-			return !c.destroyed && c.go != null && !c.go.isAsset && c.go.activeInHierarchy && (layerMask & (1 << c.go.layer)) != 0;
+			return !c.destroyed && !ReferenceEquals(c.go, null) && (layerMask & (1 << c.go.layer)) != 0 && !c.go.isAsset && c.go.activeInHierarchy;
 		}
 
 		/// <summary>Nearest box that the ray enters within maxDistance (boxes that contain the origin are not hit, as in the engine).</summary>
@@ -76,7 +87,7 @@ namespace UnityEngine
 			{
 				if (!Usable(c, layerMask)) continue;
 				Vector3 mn, mx;
-				c.WorldBox(out mn, out mx);
+				c.CachedBox(out mn, out mx);
 				float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 				bool miss = false;
 				for (int a = 0; a < 3 && !miss; a++)
@@ -106,7 +117,7 @@ namespace UnityEngine
 			{
 				if (!Usable(c, layerMask)) continue;
 				Vector3 mn, mx;
-				c.WorldBox(out mn, out mx);
+				c.CachedBox(out mn, out mx);
 				if ((Vector3.Min(Vector3.Max(position, mn), mx) - position).sqrMagnitude <= radius * radius) found.Add(c);
 			}
 			return found.ToArray();

@@ -114,7 +114,7 @@ public class CombatTests
 		Game.Do("press Fire1", "frames 2");
 		Assert.Equal(health, zombie.health);
 		// Within reach a held apple does no harm, the worn out crowbar hits once and breaks.
-		zombie.transform.position = new Vector3(0f, 0f, 2f);
+		zombie.transform.position = SceneMap.spawn + new Vector3(0f, 0f, 2f);
 		PlayerTests.Give(p, Item.APPLE, 1);
 		Game.Do("press Alpha2", "frames 2", "press Fire1", "frames 2");
 		Assert.Equal(health, zombie.health);

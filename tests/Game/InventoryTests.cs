@@ -230,17 +230,23 @@ public class InventoryTests
 	const string CraftButton = Inv + "Recipe Information/Button";
 
 	[Fact]
-	public void G13_CraftPlanksFromLog()
+	public void G13_CraftRowsBeyondTheSecond()
 	{
-		Start(S(Item.WOOD_LOG, 1));
+		Start(S(Item.RAG, 1), S(Item.SCRAP_METAL, 3));
 		Open();
 		Game.Do("click " + Inv + "Categories/Button Material", "frames 5");
 		// Material: Scrap Metal, Wooden Planks, Ball of String
-		Game.Do("click " + Recipes + "Recipe Slot(Clone)", "click " + CraftButton, "frames 2");
+		Assert.Contains(Recipes + "Recipe Slot(Clone)#1/Text Title:   Ball of String", Game.Do("screen"));
+		Game.Do("click " + Recipes + "Recipe Slot(Clone)#1", "click " + CraftButton, "frames 2");
 		Assert.Contains("Text Crafting: Crafting...", Game.Do("screen"));
-		Game.Do("wait 1.6");
-		Assert.Equal(0, inv.CountItem(Item.WOOD_LOG.itemID));
-		Assert.Equal(4, inv.CountItem(Item.WOODEN_PLANKS.itemID));
+		Game.Do("wait 1.5");
+		Assert.Equal(0, inv.CountItem(Item.RAG.itemID));
+		Assert.Equal(4, inv.CountItem(Item.STRING.itemID));
+		// Armor: four wooden pieces, then Scrap M Helmet, Chestplate, Gloves, Boots (the eighth row)
+		Game.Do("click " + Inv + "Categories/Button Armor", "frames 5");
+		Game.Do("click " + Recipes + "Recipe Slot(Clone)#6", "click " + CraftButton, "wait 3.5");
+		Assert.Equal(0, inv.CountItem(Item.SCRAP_METAL.itemID));
+		Assert.Equal(1, inv.CountItem(Item.ARMOR_SCRAP_BOOTS.itemID));
 	}
 
 	[Fact]

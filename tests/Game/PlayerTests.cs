@@ -27,7 +27,7 @@ public class PlayerTests
 	/// <summary>A zombie spawned on the server as ZombieSpawner does, par1 units in front of the spawn.</summary>
 	public static EntityZombie Zombie(float par1)
 	{
-		GameObject go = Object.Instantiate(Resources.Load<GameObject>("Zombie"), new Vector3(0, 0, par1), Quaternion.identity);
+		GameObject go = Object.Instantiate(Resources.Load<GameObject>("Zombie"), SceneMap.spawn + new Vector3(0, 0, par1), Quaternion.identity);
 		NetworkServer.Spawn(go);
 		EngineHost.RunFrame();
 		EntityZombie zombie = go.GetComponent<EntityZombie>();
@@ -35,10 +35,10 @@ public class PlayerTests
 		return zombie;
 	}
 
-	/// <summary>Moves the player and tilts the view down by par2 degrees, as the mouse does.</summary>
+	/// <summary>Moves the player to par1 off the spawn and tilts the view down by par2 degrees, as the mouse does.</summary>
 	static void LookFrom(EntityPlayer p, Vector3 par1, float par2)
 	{
-		p.transform.position = par1;
+		p.transform.position = SceneMap.spawn + par1;
 		Game.Do("axis Mouse Y " + (-par2), "axis Mouse Y 0", "frames 20");
 	}
 
@@ -94,7 +94,7 @@ public class PlayerTests
 	/// <summary>The item ids on the ground around the player (the house's loot lies farther away).</summary>
 	static int[] Dropped()
 	{
-		return Object.FindObjectsOfType<EntityItem>().Where(e => e.transform.position.magnitude < 1f)
+		return Object.FindObjectsOfType<EntityItem>().Where(e => Vector3.Distance(e.transform.position, SceneMap.spawn) < 1f)
 			.Select(e => e.GetItemStack().itemID).OrderBy(id => id).ToArray();
 	}
 

@@ -134,7 +134,10 @@ public class ServerTests
 		Assert.Equal(1, (int)room["playerCount"]);
 	}
 
-	/// <summary>Two real servers (community and official) and an older version's room, then the browser.</summary>
+	/// <summary>
+	/// Two real servers (community and official), an older version's room and two more community rooms,
+	/// then the browser.
+	/// </summary>
 	static Server[] ListRooms()
 	{
 		Game.Boot();
@@ -153,6 +156,16 @@ public class ServerTests
 			old["room"]["version"] = "BETA v0.1.2";
 			old["room"]["official"] = false;
 			rooms.Add(old);
+			// Two more community rooms, so that three are listed.
+			foreach (int port in new[] { 40303, 40304 })
+			{
+				JsonNode more = old.DeepClone();
+				more["room"]["UUID"] = "more" + port;
+				more["room"]["comment"] = "Zed " + port;
+				more["room"]["version"] = "BETA v0.1.3";
+				more["room"]["hostPort"] = port;
+				rooms.Add(more);
+			}
 			// Replaced whole, as the servers write it, so that they never read half a file.
 			File.WriteAllText(master + ".test", new JsonObject { ["rooms"] = rooms.DeepClone() }.ToJsonString());
 			File.Move(master + ".test", master, true);
@@ -182,20 +195,23 @@ public class ServerTests
 		{
 			string screen = Game.Do("screen");
 			Assert.Contains("Server Slot/Text Name: Zed Community", screen);
+			Assert.Contains("Server Slot(Clone)#0/Text Name: Zed 40303", screen);
+			Assert.Contains("Server Slot(Clone)#1/Text Name: Zed 40304", screen);
 			Assert.DoesNotContain("Zed Official", screen);
 			Assert.DoesNotContain("Zed Old", screen);
+
+			Game.Do("click " + List + "Servers/Viewport/Content/Server Slot(Clone)#1", "frames 2");
+			screen = Game.Do("screen");
+			Assert.Contains("Text Server Name: Zed 40304", screen);
+			Assert.Contains("Text Server IP: IP: 127.0.0.1:40304", screen);
+			Assert.Contains("Text Server Player: Players: 0/8", screen);
+			Assert.Contains("Text Server Version: Version: BETA v0.1.3", screen);
 
 			Game.Do("click " + List + "Button Official", "wait 1");
 			screen = Game.Do("screen");
 			Assert.Contains("Server Slot/Text Name: Zed Official", screen);
 			Assert.DoesNotContain("Zed Community", screen);
-
-			Game.Do("click " + List + "Servers/Viewport/Content/Server Slot", "frames 2");
-			screen = Game.Do("screen");
-			Assert.Contains("Text Server Name: Zed Official", screen);
-			Assert.Contains("Text Server IP: IP: 127.0.0.1:40302", screen);
-			Assert.Contains("Text Server Player: Players: 0/8", screen);
-			Assert.Contains("Text Server Version: Version: BETA v0.1.3", screen);
+			Assert.DoesNotContain("Server Slot(Clone)", screen);
 		}
 		finally
 		{

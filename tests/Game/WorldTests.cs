@@ -23,7 +23,7 @@ public class WorldTests
 	/// </summary>
 	static void WaitForGrass()
 	{
-		string[] chunks = { "0-0", "0-1", "0-2", "1-0", "1-1", "1-2", "2-0", "2-1", "2-2" };
+		string[] chunks = { "39-39", "39-40", "39-41", "40-39", "40-40", "40-41", "41-39", "41-40", "41-41" };
 		for (Stopwatch t = Stopwatch.StartNew(); t.ElapsedMilliseconds < 20000 && !chunks.All(c => Chunk(c).Find("Layer 3").childCount == 2); Thread.Sleep(5))
 		{
 			EngineHost.RunFrame();
@@ -69,10 +69,10 @@ public class WorldTests
 	public void G23_FarZombiesRemovedAndCapOfTwelvePerPlayer()
 	{
 		Game.NewGame();
-		EntityZombie near = SpawnZombie(new Vector3(0f, 3.1f, 50f));
+		EntityZombie near = SpawnZombie(SceneMap.spawn + new Vector3(0f, 0.1f, 50f));
 		for (int i = 0; i < 11; i++)
 		{
-			SpawnZombie(new Vector3(-200f - i * 2, 3.1f, -40f));
+			SpawnZombie(SceneMap.spawn + new Vector3(-200f - i * 2, 0.1f, -40f));
 		}
 		// The despawn pass at 15 s removes the ones more than 180 units from every player.
 		EngineHost.RunSeconds(15.5f);
@@ -81,7 +81,7 @@ public class WorldTests
 		// The spawn pass at 25 s finds the 12 allowed for one player already there.
 		for (int i = 0; i < 11; i++)
 		{
-			SpawnZombie(new Vector3(-60f - i * 2, 3.1f, -40f));
+			SpawnZombie(SceneMap.spawn + new Vector3(-60f - i * 2, 0.1f, -40f));
 		}
 		EngineHost.RunSeconds(10f);
 		Assert.Equal(12, Zombies().Length);
@@ -92,9 +92,9 @@ public class WorldTests
 	{
 		EntityPlayer player = Game.NewGame();
 		Assert.True(player.inventory.AddItemStack(new ItemStack(Item.L96A1.itemID, 1)));
-		EntityZombie zombie = SpawnZombie(new Vector3(0f, 0f, 8f));
+		EntityZombie zombie = SpawnZombie(SceneMap.spawn + new Vector3(0f, 0.1f, 8f));
 		EngineHost.RunSeconds(5f);
-		Assert.InRange(zombie.transform.position.z, 0f, 2f);
+		Assert.InRange(zombie.transform.position.z - SceneMap.spawn.z, 0f, 2f);
 		Assert.True(player.health <= 90, "bitten: " + player.health);
 
 		for (int i = 0; i < 4 && zombie != null; i++)
@@ -115,7 +115,7 @@ public class WorldTests
 		EntityItem[] drops = new EntityItem[0];
 		for (int i = 0; i < 40 && drops.Length == 0; i++)
 		{
-			Vector3 at = new Vector3(4f + i % 10, 0f, 4f + i / 10);
+			Vector3 at = SceneMap.spawn + new Vector3(4f + i % 10, 0f, 4f + i / 10);
 			EntityZombie zombie = SpawnZombie(at);
 			DamageSource hit = new DamageSourceEntity("player", player);
 			Assert.True(zombie.AttackEntityFrom(hit, 200));
@@ -154,16 +154,18 @@ public class WorldTests
 			BuildingManager.singleton.RefreshLoot();
 			EngineHost.RunSeconds(0.5f);
 		}
+		// The loot points of all six buildings queued by those refreshes spawn one per 0.025 s.
+		EngineHost.RunSeconds(3f);
 		EntityItem[] loot = Loot();
 		Assert.NotEmpty(loot);
-		Assert.InRange(loot.Length, 1, 3);
+		Assert.InRange(loot.Length, 1, 6);
 		Assert.Equal(loot.Length, loot.Select(e => e.transform.position).Distinct().Count());
 
 		foreach (EntityItem item in loot)
 		{
 			Object.Destroy(item.gameObject);
 		}
-		player.transform.position = new Vector3(40f, 3f, -10f);
+		player.transform.position = SceneMap.spawn + new Vector3(40f, 0f, -10f);
 		for (int i = 0; i < 3; i++)
 		{
 			BuildingManager.singleton.RefreshLoot();
@@ -174,9 +176,9 @@ public class WorldTests
 
 	static EntityDoor StandBeforeDoor(EntityPlayer player)
 	{
-		// The closed door spans x 35.95..36.05 at z 0..1, the open one x 36..37; the camera looks
-		// along +z.
-		player.transform.position = new Vector3(36.02f, 3f, -1.5f);
+		// The closed door spans x 35.95..36.05 at z 0..1 off the spawn, the open one x 36..37; the
+		// camera looks along +z.
+		player.transform.position = SceneMap.spawn + new Vector3(36.02f, 0f, -1.5f);
 		EngineHost.RunFrames(20);
 		return Object.FindObjectsOfType<EntityDoor>()[0];
 	}
@@ -202,7 +204,7 @@ public class WorldTests
 		Game.Do("press Fire2", "frames 2");
 		// Server and client share the door here: turn its view back so only what is sent opens it.
 		door.transform.localRotation = Quaternion.identity;
-		GameObject joined = Object.Instantiate(Prefabs.player, new Vector3(5f, 0f, 5f), Quaternion.identity);
+		GameObject joined = Object.Instantiate(Prefabs.player, SceneMap.spawn + new Vector3(5f, 0f, 5f), Quaternion.identity);
 		NetworkServer.Spawn(joined);
 		EngineHost.RunFrames(2);
 		Assert.Equal(90f, door.transform.localEulerAngles.y, 1);
@@ -214,42 +216,45 @@ public class WorldTests
 		Game.NewGame();
 		EngineHost.RunSeconds(1f);
 		WaitForGrass();
-		for (int x = 0; x <= 2; x++)
+		// The spawn stands on chunk 40-40; the files cover it and the chunks around it.
+		for (int x = 39; x <= 41; x++)
 		{
-			for (int z = 0; z <= 2; z++)
+			for (int z = 39; z <= 41; z++)
 			{
 				string name = x + "-" + z;
 				Assert.True(Loaded(name), name);
 				Assert.True(Chunk(name).Find("Layer 2").gameObject.activeSelf);
-				// The file of chunk x-z: "Grass" at (8x+2, 0, 8z+3), "Grass Tall" at (8x+5, 0, 8z+6).
+				// The file of chunk x-z: "Grass" at (8x+2, 3, 8z+3), "Grass Tall" at (8x+5, 3, 8z+6).
 				Transform grass = Chunk(name).Find("Layer 3");
 				Assert.Equal(2, grass.childCount);
-				Assert.Equal(new Vector3(8 * x + 2, 0, 8 * z + 3), grass.GetChild(0).position);
+				Assert.Equal(new Vector3(8 * x + 2, 3, 8 * z + 3), grass.GetChild(0).position);
 				Assert.Equal("Grass(Clone)", grass.GetChild(0).name);
-				Assert.Equal(new Vector3(8 * x + 5, 0, 8 * z + 6), grass.GetChild(1).position);
+				Assert.Equal(new Vector3(8 * x + 5, 3, 8 * z + 6), grass.GetChild(1).position);
 				Assert.Equal("Grass Tall(Clone)", grass.GetChild(1).name);
 			}
 		}
 	}
 
 	[Fact]
-	public void G29_ChunksBeyondViewPlusTwoUnloadAndKeysStayUnique()
+	public void G29_WalkingPastTheUnloadRadiusAndBackUnloadsAndLoadsChunks()
 	{
-		EntityPlayer player = Game.NewGame();
-		EngineHost.RunSeconds(1f);
-		WaitForGrass();
-		// The 3x3 map is smaller than any view the settings allow (8-30); at 0 the unload radius
-		// is 2 chunks (16 units) from the player's chunk.
-		SettingsManager.DISTANCE_CHUNK = 0;
-		player.transform.position = new Vector3(20f, 0f, 20f);
+		Game.NewGame();
+		// The nearest view the options allow: chunks load within 8 chunks and unload beyond 10
+		// (80 units) of the player's chunk.
+		SettingsManager.DISTANCE_CHUNK = 8;
 		EngineHost.RunSeconds(6f);
-		Assert.False(Loaded("0-0"));
-		Assert.False(Loaded("0-1"));
-		Assert.False(Loaded("1-0"));
-		Assert.Equal(0, Chunk("0-0").Find("Layer 3").childCount);
-		Assert.False(Chunk("0-0").Find("Layer 2").gameObject.activeSelf);
-		Assert.True(Loaded("0-2"));
-		Assert.True(Loaded("2-2"));
+		Assert.True(Loaded("40-40"));
+		// Sprinting north (+z) for 25 s goes 150 units, from chunk 40-40 to 40-59.
+		Game.Do("hold Sprint", "axis Vertical 1", "wait 25", "axis Vertical 0", "wait 12");
+		Assert.False(Loaded("40-40"));
+		Assert.False(Chunk("40-40").Find("Layer 2").gameObject.activeSelf);
+		Assert.Equal(0, Chunk("40-40").Find("Layer 3").childCount);
+		Assert.True(Loaded("40-59"));
+		Assert.True(Loaded("40-66"));
+		Game.Do("axis Vertical -1", "wait 25", "axis Vertical 0", "wait 12");
+		Assert.True(Loaded("40-40"));
+		Assert.False(Loaded("40-66"));
+		Assert.DoesNotContain("Exception", Game.log.ToString());
 
 		System.Collections.Generic.HashSet<int> keys = new System.Collections.Generic.HashSet<int>();
 		for (int x = -40; x <= 40; x += 8)
@@ -298,7 +303,7 @@ public class WorldTests
 		ParticleSystem hole = GameObject.FindGameObjectWithTag("ParticleEffectManager").GetComponentsInChildren<ParticleSystem>()
 			.Single(p => p.name.StartsWith("Impact Bullethole"));
 		Assert.True(hole.isPlaying);
-		Assert.Equal(0f, hole.transform.position.y, 2);
+		Assert.Equal(SceneMap.groundLevel, hole.transform.position.y, 2);
 		Assert.Equal(hole.transform.position, Assert.Single(Sounds("Impacts/dirt")).transform.position);
 	}
 

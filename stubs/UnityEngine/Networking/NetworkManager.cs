@@ -1,6 +1,8 @@
 // Part of the plain stand-in for the game engine (its networking, in one process): the manager that starts a
 // host, a server or a client. Host and server load the online scene; once it has loaded, its networked
-// objects are spawned and the host's local player is made from playerPrefab.
+// objects are spawned and the host's local player is made from playerPrefab, at the scene's first NetworkStartPosition
+// when it has one.
+using System.Collections.Generic;
 using UnityEngine.SceneManagement;
 
 namespace UnityEngine.Networking
@@ -20,12 +22,15 @@ namespace UnityEngine.Networking
 		public NetworkClient client;
 		public ConnectionConfig connectionConfig { get; } = new ConnectionConfig();
 
+		/// <summary>The scene's NetworkStartPosition objects, in the order they woke.</summary>
+		internal static readonly List<Transform> startPositions = new List<Transform>();
+
 		/// <summary>True from StartServer until the online scene has loaded.</summary>
 		private bool loadingOnlineScene;
 
 		static NetworkManager()
 		{
-			EngineHost.onReset += () => singleton = null;
+			EngineHost.onReset += () => { singleton = null; startPositions.Clear(); };
 		}
 
 		private void Awake()
@@ -148,8 +153,23 @@ namespace UnityEngine.Networking
 				Debug.LogError("The PlayerPrefab is empty on the NetworkManager.");
 				return;
 			}
-			GameObject player = (GameObject)Object.Instantiate(playerPrefab, Vector3.zero, Quaternion.identity);
+			Transform start = startPositions.Count > 0 ? startPositions[0] : null;
+			GameObject player = (GameObject)Object.Instantiate(playerPrefab, start != null ? start.position : Vector3.zero, start != null ? start.rotation : Quaternion.identity);
 			NetworkServer.SpawnPlayer(player);
+		}
+	}
+
+	/// <summary>A place where the manager spawns players (the first one, when there are several).</summary>
+	public class NetworkStartPosition : MonoBehaviour
+	{
+		private void Awake()
+		{
+			NetworkManager.startPositions.Add(transform);
+		}
+
+		private void OnDestroy()
+		{
+			NetworkManager.startPositions.Remove(transform);
 		}
 	}
 }
