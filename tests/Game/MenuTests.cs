@@ -104,16 +104,23 @@ public class MenuTests
 	{
 		EntityPlayer player = Game.NewGame();
 		Assert.Equal("map", SceneManager.GetActiveScene().name);
+		// The player stands on the ground at the map's start position; a saved one wins on Continue.
+		Assert.Equal(SceneMap.spawn, player.transform.position);
 		player.health = 42;
+		player.transform.position = SceneMap.spawn + new Vector3(5f, 0f, 5f);
 		QuitToMenu();
 		Assert.True(File.Exists(SavedDataManager.GetPlayerFile("Tester")));
 
 		Game.Do("set Canvas/Panel Buttons/Dropdown Play 1");
-		Assert.Equal(42, WaitForPlayer().health);
+		player = WaitForPlayer();
+		Assert.Equal(42, player.health);
+		Assert.Equal(SceneMap.spawn + new Vector3(5f, 0f, 5f), player.transform.position);
 		QuitToMenu();
 
 		Game.Do("click Canvas/Panel Buttons/Button New Game");
-		Assert.Equal(100, WaitForPlayer().health);
+		player = WaitForPlayer();
+		Assert.Equal(100, player.health);
+		Assert.Equal(SceneMap.spawn, player.transform.position);
 		Assert.False(File.Exists(SavedDataManager.GetPlayerFile("Tester")));
 	}
 

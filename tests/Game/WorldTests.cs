@@ -30,11 +30,12 @@ public class WorldTests
 		}
 	}
 
-	static Vector3[] LootPoints() => Object.FindObjectsOfType<EntityLootable>()[0].lootPoints.Select(t => t.position).ToArray();
+	/// <summary>Item entities lying on a loot point of the building (spawned 0.25 above it).</summary>
+	static EntityItem[] LootAt(EntityLootable building) => Object.FindObjectsOfType<EntityItem>()
+		.Where(e => building.lootPoints.Any(p => Vector3.Distance(e.transform.position, p.position + new Vector3(0, 0.25f, 0)) < 0.01f)).ToArray();
 
-	/// <summary>Item entities lying on a loot point (spawned 0.25 above it).</summary>
-	static EntityItem[] Loot() => Object.FindObjectsOfType<EntityItem>()
-		.Where(e => LootPoints().Any(p => Vector3.Distance(e.transform.position, p + new Vector3(0, 0.25f, 0)) < 0.01f)).ToArray();
+	/// <summary>The loot of the House, 40 units east of the spawn.</summary>
+	static EntityItem[] Loot() => LootAt(Object.FindObjectsOfType<EntityLootable>()[0]);
 
 	static AudioSource[] Sounds(string prefix) => GameObject.FindGameObjectWithTag("AudioManager").GetComponentsInChildren<AudioSource>()
 		.Where(s => s.clip != null && s.clip.name.StartsWith(prefix)).ToArray();
@@ -62,6 +63,8 @@ public class WorldTests
 			Vector3 off = zombie.transform.position - player.transform.position;
 			Assert.InRange(Mathf.Abs(off.x), 31f, 79f);
 			Assert.InRange(Mathf.Abs(off.z), 31f, 79f);
+			// On the chunks' ground, 0.1 above it.
+			Assert.Equal(SceneMap.groundLevel + 0.1f, zombie.transform.position.y, 3);
 		}
 	}
 
@@ -130,19 +133,25 @@ public class WorldTests
 	}
 
 	[Fact]
-	public void G27_LootSpawnsAtTheHousesLootPoints()
+	public void G27_LootSpawnsInEachBuildingFromItsTable()
 	{
 		Game.NewGame();
-		EngineHost.RunSeconds(0.5f);
-		// Each point fills with a chance of 65 in 100; the refresh comes back every 90 s.
-		for (int i = 0; i < 3 && Loot().Length == 0; i++)
+		EntityLootable[] buildings = Object.FindObjectsOfType<EntityLootable>();
+		Assert.Equal(new[] { LootType.RESIDENTAL, LootType.RESIDENTAL_RARE, LootType.INDUSTRIAL, LootType.MEDICAL, LootType.POLICE, LootType.MILITARY },
+			buildings.Select(b => b.lootType).ToArray());
+		// Each point fills with its type's chance (25 to 65 in 100); the refresh comes back every 90 s.
+		EngineHost.RunSeconds(3f);
+		for (int i = 0; i < 3 && buildings.Any(b => LootAt(b).Length == 0); i++)
 		{
 			EngineHost.RunSeconds(90f);
 		}
-		EntityItem[] loot = Loot();
-		Assert.NotEmpty(loot);
-		int[] table = LootManager.Instance().GetLootTypeItems(LootType.RESIDENTAL).Select(e => e.itemID).ToArray();
-		Assert.All(loot, e => Assert.Contains(e.GetItemStack().itemID, table));
+		foreach (EntityLootable building in buildings)
+		{
+			EntityItem[] loot = LootAt(building);
+			Assert.NotEmpty(loot);
+			int[] table = LootManager.Instance().GetLootTypeItems(building.lootType).Select(e => e.itemID).ToArray();
+			Assert.All(loot, e => Assert.Contains(e.GetItemStack().itemID, table));
+		}
 	}
 
 	[Fact]
