@@ -275,6 +275,24 @@ public class WorldTests
 		}
 	}
 
+	[Fact]
+	public void G29_ThePlayerStopsAtTheWorldsEdgeAndChunksGoOnLoading()
+	{
+		EntityPlayer player = Game.NewGame();
+		SettingsManager.DISTANCE_CHUNK = 8;
+		// Near the north edge (z 640, the end of chunk row 79); sprinting on for 3 s would go 18 units.
+		player.transform.position = new Vector3(SceneMap.spawn.x, SceneMap.groundLevel, 630f);
+		EngineHost.RunSeconds(6f);
+		Game.Do("hold Sprint", "axis Vertical 1", "wait 3", "axis Vertical 0", "axis Horizontal 1", "wait 1");
+		Assert.InRange(player.transform.position.z, 638f, 640f);
+		Assert.True(player.transform.position.x > SceneMap.spawn.x + 5f);
+		// Back south two chunks, from row 79 to 77: row 69 comes into the view and loads.
+		Assert.False(Loaded("41-69"));
+		Game.Do("axis Horizontal 0", "axis Vertical -1", "wait 3", "axis Vertical 0", "wait 12");
+		Assert.True(Loaded("41-69"));
+		Assert.DoesNotContain("Exception", Game.log.ToString());
+	}
+
 	/// <summary>The first sound of that name that plays within the time (sources are pooled).</summary>
 	static AudioSource PlayedWithin(float seconds, string prefix)
 	{
