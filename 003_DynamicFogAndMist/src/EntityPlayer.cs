@@ -199,7 +199,7 @@ public class EntityPlayer : Entity
 			// The height is left as the scene put the player; a step with no terrain chunk below it,
 			// past the world's edge, is not taken.
 			Vector3 step = transform.position + transform.rotation * move.normalized * speed * Time.deltaTime;
-			if (Physics.Raycast(step + Vector3.up, Vector3.down, 2f, LayerMask.GetMask("Enviorment Chunk")))
+			if (moving && Physics.Raycast(step + Vector3.up, Vector3.down, 2f, LayerMask.GetMask("Enviorment Chunk")))
 			{
 				transform.position = step;
 			}
