@@ -5,7 +5,7 @@ using UnityEngine.Networking;
 
 /// <summary>
 /// Persists across scene loads. As a client it loads the menu; as a server it starts once the
-/// master server connection succeeds.
+/// master server connection succeeds or fails.
 /// </summary>
 public class CDNetworkManager : MonoBehaviour {
     public string VERSION = "BETA v0.1.3";
@@ -136,6 +136,11 @@ public class CDNetworkManager : MonoBehaviour {
         if (evt == 4)
         {
             print("Failed to connect to the Master Server. Opening server anyway.");
+            // Starts the server as a connection would; a server already in the map stays as it is.
+            if (SceneManager.GetActiveScene().buildIndex != 2)
+            {
+                OnMasterServerConnected(evt);
+            }
         }
     }
 

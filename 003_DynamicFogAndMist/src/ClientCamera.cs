@@ -160,7 +160,7 @@ public class ClientCamera : MonoBehaviour
 				// Horizontal kick shrinks to a fifth each frame and is zeroed once under 0.01.
 				adjustX *= 0.2f;
 				
-				if (adjustX < 0.01f)
+				if (Mathf.Abs(adjustX) < 0.01f)
 				{
 					adjustX = 0;
 				}

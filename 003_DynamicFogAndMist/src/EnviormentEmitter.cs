@@ -81,9 +81,9 @@ public class EnviormentEmitter : MonoBehaviour {
 		if (audioManager != null) {
 			audioManager.PlaySoundClip(par1, pos, 1,1);
 		} else {
-			// The first sound after lookup is dropped; only later calls play, once the manager has
-			// been cached.
+			// The manager is looked up once and cached for later calls.
 			audioManager = GameObject.FindGameObjectWithTag("AudioManager").GetComponent<AudioManager>();
+			audioManager.PlaySoundClip(par1, pos, 1,1);
 		}
 
 	}

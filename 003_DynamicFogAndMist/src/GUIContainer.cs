@@ -57,6 +57,9 @@ public class GUIContainer : MonoBehaviour, GUI {
 	}
 
 	public virtual void UpdateSlotsMouseStack() {
+		if(cont == null) {
+			return;
+		}
 		for(int i = 0; i < slotFolders.Length; i++) {
 			GameObject folder = slotFolders[i];
 			for(int j = 0; j < folder.transform.childCount; j++) {

@@ -48,7 +48,7 @@ public class GUIContainerHotbar : GUIContainer {
 			if(itemHeldText.text != iss.GetItem().GetDisplayName()) {
 				itemHeldText.text = iss.GetItem().GetDisplayName();
 			}
-		} else if(itemHeldText.text.Length > 1) {
+		} else if(itemHeldText.text.Length > 0) {
 			itemHeldText.text = string.Empty;
 		}
 		// Slot colours are repainted only when the selection changes. lastSlot starts at -1, so

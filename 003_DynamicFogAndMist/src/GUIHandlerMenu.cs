@@ -158,6 +158,9 @@ public class GUIHandlerMenu : MonoBehaviour
         }
         else
         {
+            transform.GetChild(0).gameObject.SetActive(true);
+            transform.GetChild(1).gameObject.SetActive(true);
+            transform.GetChild(2).gameObject.SetActive(true);
             OpenGUI("home");
         }
 
@@ -281,9 +284,9 @@ public class GUIHandlerMenu : MonoBehaviour
     {
         try
         {
-            WebClient client = new WebClient();
+            using WebClient client = new WebClient();
             Stream stream = client.OpenRead("http://" + webHost + "/uploads/craftingdeadstandalone/NEWS.txt");
-            StreamReader reader = new StreamReader(stream);
+            using StreamReader reader = new StreamReader(stream);
             // The list is cleared only after the stream opened, so a failed connection keeps the
             // earlier news.
             news.Clear();
@@ -311,9 +314,9 @@ public class GUIHandlerMenu : MonoBehaviour
     {
         try
         {
-            WebClient client = new WebClient();
+            using WebClient client = new WebClient();
             Stream stream = client.OpenRead("http://" + webHost + "/uploads/craftingdeadstandalone/CHANGELOG.txt");
-            StreamReader reader = new StreamReader(stream);
+            using StreamReader reader = new StreamReader(stream);
             changelog.Clear();
 
             string str = string.Empty;
@@ -338,9 +341,9 @@ public class GUIHandlerMenu : MonoBehaviour
     {
         try
         {
-            WebClient client = new WebClient();
+            using WebClient client = new WebClient();
             Stream stream = client.OpenRead("http://" + webHost + "/uploads/craftingdeadstandalone/CLIENT.txt");
-            StreamReader reader = new StreamReader(stream);
+            using StreamReader reader = new StreamReader(stream);
             // A root that is not a JSON object makes this cast throw. The exception is caught, and
             // downloadData keeps its previous value.
             downloadData = (JSONObject)JSONNode.Parse(reader.ReadToEnd());

@@ -354,7 +354,9 @@ public class GUIMultiplayer : MonoBehaviour, IMenuGUI
     /// </summary>
     public IEnumerator SetupServerSlots()
     {
-        int amount = serverListData.Count;
+        // A list that arrives while this runs replaces serverListData; this build keeps to the hosts it began with.
+        List<HostDataWrap> hosts = new List<HostDataWrap>(serverListData);
+        int amount = hosts.Count;
         int contentSize = (40 * amount) + 10;
 
         // Stops at i > 0 to keep the template at child 0.
@@ -369,6 +371,8 @@ public class GUIMultiplayer : MonoBehaviour, IMenuGUI
         yield return new WaitForSeconds(0.25f);
 
         viewportContent.GetComponent<RectTransform>().sizeDelta = new Vector2(0.0f, contentSize);
+        // With no host the template shows nothing and can't be picked.
+        serverSlotPrefab.SetActive(amount > 0);
 
         for (int i = 0; i < amount; i++)
         {
@@ -392,7 +396,7 @@ public class GUIMultiplayer : MonoBehaviour, IMenuGUI
             // parented in order after the template.
             Transform serverSlotTransform = viewportContent.transform.GetChild(i);
             GUISlotServer serverSlot = serverSlotTransform.GetComponent<GUISlotServer>();
-            serverSlot.SetHostdata(this, serverListData[i]);
+            serverSlot.SetHostdata(this, hosts[i]);
 
             yield return new WaitForSeconds(0.1f);
 

@@ -51,7 +51,7 @@ public class GUISlotServer : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
         while (ping.isDone == false)
         {
             tick1 += Time.deltaTime;
-            // Gives up after 9 seconds. ping.time is then read from an unfinished ping.
+            // Gives up after 9 seconds, and the slot keeps showing 999.
             if (tick1 > 9.0f)
             {
                 break;
@@ -59,7 +59,10 @@ public class GUISlotServer : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
             yield return 0;
         }
 
-        hostDataWrap.pingInMS = ping.time;
+        if (ping.isDone)
+        {
+            hostDataWrap.pingInMS = ping.time;
+        }
         transform.GetChild(3).GetComponent<Text>().text = hostDataWrap.pingInMS + "ms";
 
         isSettingUpDisplay = false;

@@ -65,7 +65,7 @@ public class GameObjectUtil
 			if (par3)
 			{
 				Vector3 randomDirection = UnityEngine.Random.onUnitSphere;
-				entityItem.GetComponent<Rigidbody>().velocity = new Vector3(randomDirection.x * randomDirection.x, randomDirection.y * randomDirection.y, randomDirection.z * randomDirection.z) * 8f;
+				entityItem.GetComponent<Rigidbody>().velocity = randomDirection * 8f;
 			}
 			NetworkServer.Spawn(entityItem.gameObject);
 		}

@@ -56,6 +56,7 @@ public class GunEventsHandler : MonoBehaviour
 		Light light = flsh.GetComponent<Light>();
 		light.enabled = toAdd.Length == 0;
 		LineRenderer lr = flsh.GetComponent<LineRenderer>();
+		lr.enabled = true;
 		lr.SetPosition(0, flsh.position);
 		// The tracer runs 50 units from the muzzle along the normalized fire direction.
 		lr.SetPosition(1, flsh.position + par4.normalized * 50f);

@@ -354,9 +354,8 @@ public class LootManager
             // A maximum of 1 or less is used unchanged.
             if (amount > 1)
             {
-                // The upper bound is exclusive. A maximum of 15 gives 1 to 14, and a maximum of 2
-                // always gives 1.
-                amount = Random.Range(1, amount);
+                // The upper bound is exclusive, so one is added: a maximum of 15 gives 1 to 15.
+                amount = Random.Range(1, amount + 1);
             }
 
             ItemStack stack = new ItemStack(itemId, amount);

@@ -116,7 +116,7 @@ public class SettingsManager
 
 	public static void LoadServerConfig()
 	{
-		// A missing file gets defaults written to disk, and start options are not read on this
+		// A missing file gets defaults written to disk; start options apply to this run on either
 		// path.
 		if (!File.Exists("server.properties"))
 		{
@@ -128,6 +128,7 @@ public class SettingsManager
 			theServerConfig.Put("zombies", (object)true);
 			theServerConfig.Put("official", (object)string.Empty);
 			SaveServerConfig();
+			ReadCommandLineArguments();
 		}
 		else
 		{

@@ -277,6 +277,13 @@ public class TerrainManager : NetworkBehaviour {
 	public IEnumerator LoadChunksAroundPoint(Vector3 par1){
 
 		Transform chunkStart = GetChunkAtPositionForced ((int)par1.x, (int)par1.z);
+		// With no chunk below the point there is nothing to scan. The scan is marked done a frame
+		// later, once UpdateClientView has marked it running, so the next view update starts again.
+		if (chunkStart == null) {
+			yield return null;
+			isDoneCheckingChunks = true;
+			yield break;
+		}
 		int x1 = (int)chunkStart.GetChild (0).GetChild(0).position.x;
 		int z1 = (int)chunkStart.GetChild (0).GetChild(0).position.z;
 
@@ -342,6 +349,9 @@ public class TerrainManager : NetworkBehaviour {
 	public IEnumerator UnloadPotentialChunks(Vector3 par1){
 
 		Transform chunkStart = GetChunkAtPositionForced ((int)par1.x, (int)par1.z);
+		if (chunkStart == null) {
+			yield break;
+		}
 		int x1 = (int)chunkStart.GetChild (0).GetChild(0).position.x;
 		int z1 = (int)chunkStart.GetChild (0).GetChild(0).position.z;
 

@@ -107,16 +107,16 @@ namespace UnityEngine
 
 	public enum ConnectionTesterStatus { }
 
-	/// <summary>Ping to a host: done at once; time 0 ms for this machine's loopback, -1 (no answer) for any other host.</summary>
+	/// <summary>Ping to a host: this machine's loopback answers at once in 0 ms; any other host never answers (not done, time -1).</summary>
 	public sealed class Ping
 	{
 		public Ping(string address)
 		{
 			IPAddress a;
-			bool local = address == "localhost" || (IPAddress.TryParse(address, out a) && IPAddress.IsLoopback(a));
-			time = local ? 0 : -1;
+			isDone = address == "localhost" || (IPAddress.TryParse(address, out a) && IPAddress.IsLoopback(a));
+			time = isDone ? 0 : -1;
 		}
-		public bool isDone { get { return true; } }
+		public bool isDone { get; private set; }
 		public int time { get; private set; }
 	}
 }

@@ -14,12 +14,20 @@ public class CombatTests
 		PlayerTests.Give(p, Item.AMMO_9MM, 5, 20);
 		EntityZombie zombie = PlayerTests.Zombie(4f);
 		int health = zombie.health;
-		Game.Do("press Fire1", "frames 2");
+		LineRenderer tracer = ItemGun.GetObjectHandler(p).animationFolder.transform.GetChild(0).GetComponent<LineRenderer>();
+		Game.Do("press Fire1");
+		Assert.True(tracer.enabled);
+		Game.Do("frames 2");
 		Assert.Equal(16, g17.GetAmmoRemaining(gun));
 		Assert.Equal(health - 20, zombie.health);
-		Game.Do("press R", "frames 2");
+		// The tracer goes off after the flash and shows again on the next shot.
+		Game.Do("frames 10");
+		Assert.False(tracer.enabled);
+		Game.Do("press Fire1");
+		Assert.True(tracer.enabled);
+		Game.Do("frames 10", "press R", "frames 2");
 		Assert.Equal(17, g17.GetAmmoRemaining(gun));
-		Assert.Equal(19, p.inventory.CountItem(Item.AMMO_9MM.itemID));
+		Assert.Equal(18, p.inventory.CountItem(Item.AMMO_9MM.itemID));
 	}
 
 	[Fact]

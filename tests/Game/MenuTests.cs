@@ -124,6 +124,25 @@ public class MenuTests
 		Assert.False(File.Exists(SavedDataManager.GetPlayerFile("Tester")));
 	}
 
+	[Fact]
+	public void G5_ConnectionLostWhileLoadingReturnsToTheHomeMenu()
+	{
+		Game.Boot();
+		// A host whose map is not there yet, and no player to spawn: the menu stays while it loads.
+		NetworkManager.singleton.onlineScene = "";
+		NetworkManager.singleton.playerPrefab = null;
+		Game.Do("click Canvas/Panel Buttons/Button New Game", "frames 2");
+		string screen = Game.Do("screen");
+		Assert.Contains("Loading...", screen);
+		Assert.DoesNotContain("Button New Game", screen);
+		NetworkManager.singleton.StopHost();
+		Game.Do("frames 2");
+		screen = Game.Do("screen");
+		Assert.DoesNotContain("Loading...", screen);
+		Assert.Contains("Canvas/Panel Buttons/Button New Game/Text: New Game", screen);
+		Assert.Contains("Wave 2 is out", screen);
+	}
+
 	static void QuitToMenu()
 	{
 		Game.Do("press Pause", "click GUI/Pause Menu/Button Quit", "frames 5");

@@ -106,6 +106,14 @@ public class ServerTests
 			Assert.Contains("Start Argument: Server Name = Flag Name", printed);
 			Assert.Contains("Server Loaded!", printed);
 		}
+		// The first run, with no config yet, applies the flags too.
+		master = Path.Combine(dir, "first", "rooms.json");
+		using (Server server = new Server(Path.Combine(dir, "first"), master, null, "-servername", "First_Run", "-serverport", "40124", "-serverpublic", "true"))
+		{
+			JsonNode room = WaitForRooms(master, 1)[0]["room"];
+			Assert.Equal("First Run", (string)room["comment"]);
+			Assert.Equal(40124, (int)room["hostPort"]);
+		}
 	}
 
 	[Fact]
@@ -132,6 +140,12 @@ public class ServerTests
 		JsonNode room = WaitForRooms("rooms.json", 1)[0]["room"];
 		Assert.Equal("Counted", (string)room["comment"]);
 		Assert.Equal(1, (int)room["playerCount"]);
+
+		// A master server that can't be reached: the server opens anyway.
+		Game.Boot("--server", "--no-user", "--master", Path.Combine(Game.folder, "missing", "rooms.json"));
+		Assert.Contains("Failed to connect to the Master Server. Opening server anyway.", Game.log.ToString());
+		Assert.Equal("map", SceneManager.GetActiveScene().name);
+		Assert.True(NetworkServer.active);
 	}
 
 	/// <summary>
@@ -166,6 +180,8 @@ public class ServerTests
 				more["room"]["hostPort"] = port;
 				rooms.Add(more);
 			}
+			// A host that never answers the ping (a documentation address, never routed).
+			rooms[rooms.Count - 1]["room"]["connectionIp"] = "192.0.2.1";
 			// Replaced whole, as the servers write it, so that they never read half a file.
 			File.WriteAllText(master + ".test", new JsonObject { ["rooms"] = rooms.DeepClone() }.ToJsonString());
 			File.Move(master + ".test", master, true);
@@ -206,12 +222,24 @@ public class ServerTests
 			Assert.Contains("Text Server IP: IP: 127.0.0.1:40304", screen);
 			Assert.Contains("Text Server Player: Players: 0/8", screen);
 			Assert.Contains("Text Server Version: Version: BETA v0.1.3", screen);
+			// Its host never answers the ping: after the 9 s the slot gives up and keeps 999 ms.
+			Game.Do("wait 9");
+			Assert.Contains("Server Slot(Clone)#1/Text Ping: 999ms", Game.Do("screen"));
+			Assert.Contains("Text Server Ping: Ping: 999ms", Game.Do("screen"));
 
 			Game.Do("click " + List + "Button Official", "wait 1");
 			screen = Game.Do("screen");
 			Assert.Contains("Server Slot/Text Name: Zed Official", screen);
 			Assert.DoesNotContain("Zed Community", screen);
 			Assert.DoesNotContain("Server Slot(Clone)", screen);
+
+			// The official list, shorter, arrives while the community list is still being built: that
+			// build ends, then the official one shows.
+			Game.Do("click " + List + "Button Community", "frames 3", "click " + List + "Button Official", "wait 2");
+			screen = Game.Do("screen");
+			Assert.Contains("Server Slot/Text Name: Zed Official", screen);
+			Assert.DoesNotContain("Server Slot(Clone)", screen);
+			Assert.DoesNotContain("Exception", Game.log.ToString());
 		}
 		finally
 		{

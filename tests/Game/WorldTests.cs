@@ -130,6 +130,18 @@ public class WorldTests
 		}
 		Assert.NotEmpty(drops);
 		Assert.All(drops, d => Assert.Contains(d.GetItemStack().itemID, allowed));
+
+		// Drops fly off at 8 units a second in random directions, west and south too.
+		for (int i = 0; i < 8; i++)
+		{
+			GameObjectUtil.SpawnItemStack(new ItemStack(Item.BONE.itemID, 1), SceneMap.spawn + new Vector3(0f, 1f, -6f), true);
+		}
+		Vector3[] thrown = Object.FindObjectsOfType<EntityItem>().Where(e => Vector3.Distance(e.transform.position, SceneMap.spawn + new Vector3(0f, 1f, -6f)) < 0.5f)
+			.Select(e => e.GetComponent<Rigidbody>().velocity).ToArray();
+		Assert.Equal(8, thrown.Length);
+		Assert.All(thrown, v => Assert.Equal(8f, v.magnitude, 3));
+		Assert.Contains(thrown, v => v.x < 0f);
+		Assert.Contains(thrown, v => v.z < 0f);
 	}
 
 	[Fact]
@@ -291,6 +303,16 @@ public class WorldTests
 		Game.Do("axis Horizontal 0", "axis Vertical -1", "wait 3", "axis Vertical 0", "wait 12");
 		Assert.True(Loaded("41-69"));
 		Assert.DoesNotContain("Exception", Game.log.ToString());
+
+		// A view update with no chunk below the player (put past the edge) finds nothing to load,
+		// and the next one, back on the map, loads as before.
+		player.transform.position = new Vector3(SceneMap.spawn.x, SceneMap.groundLevel, 700f);
+		EngineHost.RunSeconds(6f);
+		player.transform.position = new Vector3(SceneMap.spawn.x, SceneMap.groundLevel, 480f);
+		Assert.False(Loaded("40-55"));
+		EngineHost.RunSeconds(12f);
+		Assert.True(Loaded("40-55"));
+		Assert.DoesNotContain("Exception", Game.log.ToString());
 	}
 
 	/// <summary>The first sound of that name that plays within the time (sources are pooled).</summary>
@@ -312,7 +334,7 @@ public class WorldTests
 	public void G30_AmbienceNearThePlayerAndShotEffects()
 	{
 		EntityPlayer player = Game.NewGame();
-		// The first wind only finds the AudioManager; the next one comes 5-10 s later.
+		// The first wind plays once the player is found.
 		AudioSource wind = PlayedWithin(11f, "Wind");
 		Assert.NotNull(wind);
 		Vector3 off = wind.transform.position - player.transform.position;

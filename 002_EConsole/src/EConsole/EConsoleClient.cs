@@ -111,8 +111,10 @@ namespace EConsole
 
 		void CloseConnections()
 		{
-			clientSocket.Shutdown(SocketShutdown.Both);
-			serverSocket.Shutdown(SocketShutdown.Both);
+			// Shutdown fails on a socket that is not connected (the listening one, or a connection the console
+			// reset); both sockets are closed all the same.
+			try { clientSocket.Shutdown(SocketShutdown.Both); } catch (SocketException) { }
+			try { serverSocket.Shutdown(SocketShutdown.Both); } catch (SocketException) { }
 
 			clientSocket.Close();
 			serverSocket.Close();
