@@ -223,9 +223,9 @@ public class ServerTests
 			Assert.Contains("Text Server Player: Players: 0/8", screen);
 			Assert.Contains("Text Server Version: Version: BETA v0.1.3", screen);
 			// Its host never answers the ping: after the 9 s the slot gives up and keeps 999 ms.
-			Game.Do("wait 9");
-			Assert.Contains("Server Slot(Clone)#1/Text Ping: 999ms", Game.Do("screen"));
-			Assert.Contains("Text Server Ping: Ping: 999ms", Game.Do("screen"));
+			screen = Game.Do("wait 9", "screen");
+			Assert.Contains("Server Slot(Clone)#1/Text Ping: 999ms", screen);
+			Assert.Contains("Text Server Ping: Ping: 999ms", screen);
 
 			Game.Do("click " + List + "Button Official", "wait 1");
 			screen = Game.Do("screen");

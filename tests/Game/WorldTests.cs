@@ -132,11 +132,12 @@ public class WorldTests
 		Assert.All(drops, d => Assert.Contains(d.GetItemStack().itemID, allowed));
 
 		// Drops fly off at 8 units a second in random directions, west and south too.
+		Vector3 from = SceneMap.spawn + new Vector3(0f, 1f, -6f);
 		for (int i = 0; i < 8; i++)
 		{
-			GameObjectUtil.SpawnItemStack(new ItemStack(Item.BONE.itemID, 1), SceneMap.spawn + new Vector3(0f, 1f, -6f), true);
+			GameObjectUtil.SpawnItemStack(new ItemStack(Item.BONE.itemID, 1), from, true);
 		}
-		Vector3[] thrown = Object.FindObjectsOfType<EntityItem>().Where(e => Vector3.Distance(e.transform.position, SceneMap.spawn + new Vector3(0f, 1f, -6f)) < 0.5f)
+		Vector3[] thrown = Object.FindObjectsOfType<EntityItem>().Where(e => Vector3.Distance(e.transform.position, from) < 0.5f)
 			.Select(e => e.GetComponent<Rigidbody>().velocity).ToArray();
 		Assert.Equal(8, thrown.Length);
 		Assert.All(thrown, v => Assert.Equal(8f, v.magnitude, 3));
