@@ -218,14 +218,14 @@ public class GUIMultiplayer : MonoBehaviour, IMenuGUI
             string iPToConnect = directConnectInfo.text;
             string portToConnect = directConnectInfoPort.text;
             // Requires more than 3 characters of address. An empty port field keeps the
-            // NetworkManager's current port.
+            // NetworkManager's current port; a port that is not a number makes no attempt.
             if (iPToConnect != null && iPToConnect.Length > 3 && connectionAttempt <= 0.0f && NetworkManager.singleton != null)
             {
                 if (portToConnect != null && portToConnect.Length > 0)
                 {
-                    // int.Parse throws on non-numeric text, and the address and StartClient below
-                    // are then skipped.
-                    int portInt = int.Parse(portToConnect);
+                    int portInt;
+                    if (!int.TryParse(portToConnect, out portInt))
+                        return;
                     NetworkManager.singleton.networkPort = portInt;
                 }
                 print("Starting Client: " + iPToConnect);
