@@ -16,9 +16,7 @@ public struct Position
 
         // Carries whole buffer rows out of x into y, so an x of 130 with a buffer width of 50 adds
         // 2 to y and leaves x at 30.
-        int newYOffset = (int)Math.Floor((float)x / Console.BufferWidth);
-        this.y += newYOffset;
-        int newX = (int)Math.Round((float)x % Console.BufferWidth);
-        this.x = newX;
+        this.y += (int)Math.Floor((float)x / Console.BufferWidth);
+        this.x = x % Console.BufferWidth;
     }
 }

@@ -32,7 +32,6 @@ class Program
     private static List<string> consoleCloseText = new List<string>();
 
 
-    private static int toBe = 0;
 
 
 
@@ -118,7 +117,7 @@ class Program
 
 
             Console.Write(prefix);
-            string outp = Console.ReadLine();
+            string line = Console.ReadLine();
             // ReadLine leaves the cursor one row below the typed line, so that row is blanked and
             // the cursor moved back onto it.
             ClearConsole();
@@ -130,7 +129,7 @@ class Program
                 return;
             }
 
-            Send(outp);
+            Send(line);
 
 
         }
@@ -193,10 +192,10 @@ class Program
 
             for (int i = 0; i < receivedBytes; i++)
             {
-                byte casted = dataBuffer[i];
+                byte b = dataBuffer[i];
                 // A newline ends a message; its first byte is the command and the rest is the
                 // content.
-                if (casted == '\n')
+                if (b == '\n')
                 {
 
                     bufferOverload.AddRange(msgBytes);
@@ -225,7 +224,7 @@ class Program
                 else
                 {
                     
-                    msgBytes.Add(casted);
+                    msgBytes.Add(b);
 
                     // Bytes after the last newline are kept in bufferOverload so a message split
                     // across reads is joined on the next one.
@@ -246,7 +245,7 @@ class Program
 
 
         }
-        catch (Exception e)
+        catch (Exception)
         {
             Stop(consoleCloseText);
         }
@@ -366,10 +365,10 @@ class Program
 
         // The buffer must reach the output row plus one row and the prompt rows, or MoveBufferArea
         // would fall outside it.
-        int tobe = newPos.y + 2 + InputHeight;
-        if(Console.BufferHeight < tobe)
+        int neededHeight = newPos.y + 2 + InputHeight;
+        if(Console.BufferHeight < neededHeight)
         {
-            Console.BufferHeight = tobe;
+            Console.BufferHeight = neededHeight;
         }
 
         // Moves the prompt area, with any text being typed, below the new output before writing,
@@ -404,11 +403,10 @@ class Program
 
         int oldLeft = Console.CursorLeft;
 
-        int tobe = newPos.y + 1 + InputHeight;
-        toBe = tobe;
-        if (Console.BufferHeight < tobe)
+        int neededHeight = newPos.y + 1 + InputHeight;
+        if (Console.BufferHeight < neededHeight)
         {
-            Console.BufferHeight = tobe;
+            Console.BufferHeight = neededHeight;
         }
 
         Console.MoveBufferArea(0, Console.CursorTop, Console.BufferWidth, InputHeight, 0, newPos.y);
