@@ -228,7 +228,7 @@ namespace EConsole
 				return;
 			}
 			byte[] data = Encoding.ASCII.GetBytes(text);
-			SendMSG(msg.WriteLine, 0, data);
+			SendMSG(msg.WriteLine, msg.WriteLine, data);
 		}
 		public void Write(string text)
 		{
@@ -245,7 +245,7 @@ namespace EConsole
 					return;
 			}
 			byte[] data = Encoding.ASCII.GetBytes(text);
-			SendMSG(msg.Write, 0, data);
+			SendMSG(msg.Write, msg.WriteLine, data);
 		}
 		public void SetCloseText(string closeMsg)
 		{
