@@ -28,7 +28,7 @@ public class ClientCamera : MonoBehaviour
 
 	private float maxFog = 0.14f;
 
-	private int lastQuailitySetting = -1;
+	private int lastQualitySetting = -1;
 
 	public void Start()
 	{
@@ -80,18 +80,17 @@ public class ClientCamera : MonoBehaviour
 	
 		if (lastChunkDistance != SettingsManager.DISTANCE_CHUNK)
 		{
-			DynamicFogAndMist.DynamicFog local = this.GetComponent<DynamicFogAndMist.DynamicFog>();
-			int set = SettingsManager.DISTANCE_CHUNK;
+			DynamicFogAndMist.DynamicFog fog = this.GetComponent<DynamicFogAndMist.DynamicFog>();
 			// Fog scales with chunk distance, e.g. 10 chunks gives 10 * 0.14 / 20 = 0.07.
-			local.distance = set * maxFog / 20;
+			fog.distance = SettingsManager.DISTANCE_CHUNK * maxFog / 20;
 			lastChunkDistance = SettingsManager.DISTANCE_CHUNK;
-			local.UpdateMaterialProperties();
+			fog.UpdateMaterialProperties();
 		}
 
-		if (lastQuailitySetting != SettingsManager.TEMP_QUALITY)
+		if (lastQualitySetting != SettingsManager.TEMP_QUALITY)
 		{
 			this.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>().enabled = (SettingsManager.TEMP_QUALITY >= 3);
-			lastQuailitySetting = SettingsManager.TEMP_QUALITY;
+			lastQualitySetting = SettingsManager.TEMP_QUALITY;
 		}
 
 		// Runs after the quality check, so in the same frame the toggle decides the final state.
@@ -133,7 +132,7 @@ public class ClientCamera : MonoBehaviour
 
 			float rot = 0.35f;
 		
-			// Kick from ApplyCameraJult is eased in at 35% per frame and added to the view.
+			// Kick from ApplyCameraJolt is eased in at 35% per frame and added to the view.
 			lastRotY = Mathf.Lerp(lastRotY, adjustY, rot);
 			lastRotX = Mathf.Lerp(lastRotX, adjustX, rot);
 
@@ -223,7 +222,7 @@ public class ClientCamera : MonoBehaviour
 	/// <summary>
 	/// The kick accumulates and is used up over the following LateUpdates.
 	/// </summary>
-	public void ApplyCameraJult(float par1, float par2)
+	public void ApplyCameraJolt(float par1, float par2)
 	{
 		adjustX += par1;
 		adjustY += par2;
@@ -239,10 +238,10 @@ public class ClientCamera : MonoBehaviour
 	/// </summary>
 	public static ClientCamera Instance()
 	{
-		GameObject go2 = GameObject.FindGameObjectWithTag("PlayerCamera");
-		if (go2 != null)
+		GameObject go = GameObject.FindGameObjectWithTag("PlayerCamera");
+		if (go != null)
 		{
-			return go2.GetComponent<ClientCamera>();
+			return go.GetComponent<ClientCamera>();
 		}
 		else
 		{

@@ -421,7 +421,7 @@ public class EntityPlayer : Entity
 		health = Mathf.Min(100, health + par1);
 	}
 
-	public void StartConusmingItem(ItemStack par1, float par2)
+	public void StartConsumingItem(ItemStack par1, float par2)
 	{
 		isConsuming = true;
 		StartCoroutine(ConsumeItem(par1, par2));

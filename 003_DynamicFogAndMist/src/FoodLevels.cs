@@ -30,7 +30,7 @@ public class FoodLevels
             }
 
             // Each call adds 0.05, so idle drain takes 320 calls per point, walking 240 and
-            // sprinting 180. After one AddExhuastion call, idle drops to 16*0.6 = 9.6, which is
+            // sprinting 180. After one AddExhaustion call, idle drops to 16*0.6 = 9.6, which is
             // 192 calls.
             if (tick>=wait*exhaustion)
             {
@@ -100,7 +100,7 @@ public class FoodLevels
         tick = 0;
     }
 
-    public void AddExhuastion()
+    public void AddExhaustion()
     {
         exhaustion -= 0.4f;
     }

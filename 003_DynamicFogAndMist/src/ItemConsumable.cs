@@ -155,7 +155,7 @@ public class ItemConsumable : Item
                 par2.PlayAnimationOnClient("Player FP Holding Item Bandage", 2);
             }
 
-            par2.StartConusmingItem(par1, .85f);
+            par2.StartConsumingItem(par1, .85f);
         }
     }
 

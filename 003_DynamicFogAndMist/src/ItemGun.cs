@@ -282,7 +282,7 @@ public class ItemGun : Item
             hori = -hori;
 
         if (par2.isLocalPlayer)
-            par2.GetClientCamera().ApplyCameraJult(hori, vert);
+            par2.GetClientCamera().ApplyCameraJolt(hori, vert);
     }
 
     public bool HasMaxAmmo(ItemStack par1)
@@ -349,12 +349,12 @@ public class ItemGun : Item
 
     public static GunEventsHandler GetObjectHandler(EntityPlayer par1)
     {
-        GameObject Item = par1.inventory.GetHeldItemStackGameObject();
+        GameObject heldObject = par1.inventory.GetHeldItemStackGameObject();
 
-        if (Item == null)
+        if (heldObject == null)
             return null;
 
-        return Item.GetComponent<GunEventsHandler>();
+        return heldObject.GetComponent<GunEventsHandler>();
     }
 
     public ItemGun SetAmmunition(int par1, int par2)

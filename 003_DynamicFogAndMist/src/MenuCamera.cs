@@ -9,7 +9,7 @@ public class MenuCamera : MonoBehaviour
 
 	private bool firstRight = true;
 
-	private int lastQuailitySetting = -1;
+	private int lastQualitySetting = -1;
 
 	public void Update()
 	{
@@ -43,10 +43,10 @@ public class MenuCamera : MonoBehaviour
 		// tick2 is a speed, so the yaw per frame is at most 0.005 degrees.
 		this.transform.Rotate(0, tick2 * 0.001f, 0);
 
-		if (lastQuailitySetting != SettingsManager.TEMP_QUALITY)
+		if (lastQualitySetting != SettingsManager.TEMP_QUALITY)
 		{
 			this.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>().enabled = (SettingsManager.TEMP_QUALITY >= 3);
-			lastQuailitySetting = SettingsManager.TEMP_QUALITY;
+			lastQualitySetting = SettingsManager.TEMP_QUALITY;
 		}
 
 		if (this.GetComponent<UnityEngine.PostProcessing.PostProcessingBehaviour>().enabled != SettingsManager.TOGGLE_POSTPROCESSING)

@@ -94,7 +94,7 @@ public class WaterLevels
         tick = 0;
     }
 
-    public void AddExhuastion()
+    public void AddExhaustion()
     {
         exhaustion -= 0.4f;
     }
