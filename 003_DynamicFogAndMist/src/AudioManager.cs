@@ -26,7 +26,7 @@ public class AudioManager : MonoBehaviour
 	}
 
 	private AudioSource CreateDefaultInstance(){
-		GameObject audio = (GameObject) GameObject.Instantiate(audioSourceDefault);
+		GameObject audio = GameObject.Instantiate(audioSourceDefault);
 		audio.transform.SetParent(transform);
 		audio.transform.position = new Vector3(0f,0f,0f);
 		return audio.GetComponent<AudioSource>();
@@ -40,7 +40,7 @@ public class AudioManager : MonoBehaviour
 			//return our default
 			return CreateDefaultInstance();
 		}
-		return (AudioSource) pool.Dequeue();
+		return pool.Dequeue();
 	}
 	
 	private AudioSource GetAudioSource(string par1)
@@ -48,7 +48,7 @@ public class AudioManager : MonoBehaviour
 		if(audioMapping.ContainsKey(par1)){
 			// A mapped sound always gets a new instance. It is destroyed after playing and never
 			// pooled.
-			GameObject audio = (GameObject) GameObject.Instantiate(audioMapping[par1]);
+			GameObject audio = GameObject.Instantiate(audioMapping[par1]);
 			audio.transform.SetParent(transform);
 			audio.transform.position = new Vector3(0f,0f,0f);
 			return audio.GetComponent<AudioSource>();
@@ -82,8 +82,8 @@ public class AudioManager : MonoBehaviour
 			source.transform.SetParent(this.transform);
 			StartCoroutine(PlayAudioSource(source));
 		} else {
-			string baseDir = "Sounds/" + par1;
-			AudioClip clip = Resources.Load(baseDir) as AudioClip;
+			string clipPath = "Sounds/" + par1;
+			AudioClip clip = Resources.Load(clipPath) as AudioClip;
 			if(clip != null){
 				AudioSource source = GetAudioDefaultSource();
 				source.clip = clip;
@@ -95,7 +95,7 @@ public class AudioManager : MonoBehaviour
 				source.transform.SetParent(this.transform);
 				StartCoroutine(PlayAudioSource(source, true));
 			} else {
-				print ("Missing Audio: " + baseDir);
+				print ("Missing Audio: " + clipPath);
 			}
 		}
 	}
@@ -155,7 +155,6 @@ public class AudioManager : MonoBehaviour
 	
 	public static AudioManager GetAudioManager(){
 		GameObject game = GameObject.FindGameObjectWithTag("AudioManager");
-		AudioManager manager = game.GetComponent<AudioManager>();
-		return manager;
+		return game.GetComponent<AudioManager>();
 	}
 }

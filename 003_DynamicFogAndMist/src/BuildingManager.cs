@@ -9,7 +9,7 @@ public class BuildingManager : NetworkBehaviour
 {
 	public static BuildingManager singleton = null;
 
-	private float refreshLootDelay1 = 90f;
+	private float refreshLootDelay = 90f;
 	/// <summary>
 	/// Starting above the 90 s delay makes the first server Update after the building scan refresh
 	/// loot at once.
@@ -18,8 +18,8 @@ public class BuildingManager : NetworkBehaviour
 
 	private List<Transform> buildings = new List<Transform>();
 
-	private float spawnRadius1 = 200f;
-	private float spawnInnerRadius1 = 30f;
+	private float spawnRadius = 200f;
+	private float spawnInnerRadius = 30f;
 
 	private Queue<Transform> buildingsToCheckLoot = new Queue<Transform>();
 
@@ -49,10 +49,10 @@ public class BuildingManager : NetworkBehaviour
 				{
 					for (int j = 0; j < cube.childCount; j++)
 					{
-						Transform edf = cube.GetChild(j);
-						if (edf.GetComponent<EntityHouse>() != null || edf.GetComponent<EntityLootable>() != null)
+						Transform building = cube.GetChild(j);
+						if (building.GetComponent<EntityHouse>() != null || building.GetComponent<EntityLootable>() != null)
 						{
-							buildings.Add(edf);
+							buildings.Add(building);
 						}
 					}
 				}
@@ -65,7 +65,7 @@ public class BuildingManager : NetworkBehaviour
 			if (isServer)
 			{
 				lootTick += Time.deltaTime;
-				if (lootTick >= refreshLootDelay1)
+				if (lootTick >= refreshLootDelay)
 				{
 					RefreshLoot();
 					lootTick = 0;
@@ -80,15 +80,15 @@ public class BuildingManager : NetworkBehaviour
 		{
 			if (buildingsToCheckLoot.Count > 0)
 			{
-				Transform edf = buildingsToCheckLoot.Dequeue();
-				EntityLootable l = edf.GetComponent<EntityLootable>();
+				Transform building = buildingsToCheckLoot.Dequeue();
+				EntityLootable l = building.GetComponent<EntityLootable>();
 
 				if (l != null)
 				{
-					Vector3 pos = edf.position;
+					Vector3 pos = building.position;
 					// Refills only when some player is within 200 units and none is within 30, so
 					// loot appears near players but not right beside them.
-					if (GameObjectUtil.GetFirstPlayerInRadius(pos, spawnRadius1) != null && GameObjectUtil.GetFirstPlayerInRadius(pos, spawnInnerRadius1) == null)
+					if (GameObjectUtil.GetFirstPlayerInRadius(pos, spawnRadius) != null && GameObjectUtil.GetFirstPlayerInRadius(pos, spawnInnerRadius) == null)
 					{
 						l.RefreshLootWithChecks(this);
 					}
@@ -195,9 +195,9 @@ public class BuildingManager : NetworkBehaviour
 		{
 			for (int i = 0; i < doorIDs.Length; i++)
 			{
-				int door = doorIDs[i];
+				int doorID = doorIDs[i];
 
-				EntityDoor d = house.GetDoorFromID(door);
+				EntityDoor d = house.GetDoorFromID(doorID);
 				if (d != null)
 				{
 					d.SetState(doorState[i]);

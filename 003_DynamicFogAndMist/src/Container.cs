@@ -56,11 +56,11 @@ public class Container : NetworkBehaviour
 
     public void NotifySlotWithContents(ContainerSlot par1, IInventory par2, ItemStack par3, NetworkConnection par4)
     {
-        bool flag = (par2 is InventoryPlayer && par1.inventoryIndex < 5) || par2 is InventoryPlayerArmor;
+        bool isVisibleSlot = (par2 is InventoryPlayer && par1.inventoryIndex < 5) || par2 is InventoryPlayerArmor;
 
         if (!par1.CheckContent(par3))
         {
-            if (flag && par4 == null)
+            if (isVisibleSlot && par4 == null)
             {
                 if (par3 == null)
                 {

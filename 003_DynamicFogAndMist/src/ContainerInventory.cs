@@ -60,8 +60,7 @@ public class ContainerInventory : Container
 
             for (int i = 0; i < tempBackpackInventory.GetInventorySize(); i++)
             {
-                ContainerSlot slot = new ContainerSlotBackpack(lastContIndex, tempBackpackInventory, i);
-                AddSlot(slot);
+                AddSlot(new ContainerSlotBackpack(lastContIndex, tempBackpackInventory, i));
 
                 lastContIndex++;
             }

@@ -12,27 +12,26 @@ public class CursorManager : MonoBehaviour
 	/// </summary>
 	public void Update()
 	{
-		bool flag = true;
-		string text = SceneManager.GetActiveScene().name.ToLower();
+		bool showMouse = true;
 		// Outside the "map" scene the pointer is always shown; inside it, only while a GUI is
 		// open.
-		if (text == "map")
+		if (SceneManager.GetActiveScene().name.ToLower() == "map")
 		{
-			GUIManager gUIManager = GUIManager.Instance();
-			flag = false;
-			if (gUIManager != null && gUIManager.IsGUIOpen())
+			GUIManager guiManager = GUIManager.Instance();
+			showMouse = false;
+			if (guiManager != null && guiManager.IsGUIOpen())
 			{
-				flag = true;
+				showMouse = true;
 			}
 		}
-		int asInt = SettingsManager.theSettings["screen"].AsInt;
-		if (lastShowMouse != flag || lastScreenSetting != asInt)
+		int screenSetting = SettingsManager.theSettings["screen"].AsInt;
+		if (lastShowMouse != showMouse || lastScreenSetting != screenSetting)
 		{
-			if (flag)
+			if (showMouse)
 			{
 				// Screen mode 2 frees the pointer entirely; any other mode keeps it confined to
 				// the window.
-				if (asInt == 2)
+				if (screenSetting == 2)
 				{
 					Cursor.lockState = CursorLockMode.None;
 				}
@@ -45,9 +44,9 @@ public class CursorManager : MonoBehaviour
 			{
 				Cursor.lockState = CursorLockMode.Locked;
 			}
-			Cursor.visible = flag;
-			lastShowMouse = flag;
-			lastScreenSetting = asInt;
+			Cursor.visible = showMouse;
+			lastShowMouse = showMouse;
+			lastScreenSetting = screenSetting;
 		}
 	}
 }

@@ -454,7 +454,7 @@ public class EntityZombie : Entity
         if (isServer)
         {
             //Server side, we can handle the health now
-            Vector3 pointRingSpawn = transform.position;
+            Vector3 bloodPoint = transform.position;
             if (par1 is DamageSourceMelee)
             {
                 DamageSourceMelee attackSource = (DamageSourceMelee)par1;
@@ -462,8 +462,7 @@ public class EntityZombie : Entity
                 Vector3 standardHit = new Vector3(transform.position.x, hitPoint.y, transform.position.z);
                 // The blood effect appears halfway between the hit point and the zombie's centre
                 // line, at the height of the hit.
-                Vector3 newHit = Vector3.Lerp(standardHit, hitPoint, 0.5f);
-                pointRingSpawn = newHit;
+                bloodPoint = Vector3.Lerp(standardHit, hitPoint, 0.5f);
             }
 
             if (par1 is DamageSourceBullet)
@@ -471,8 +470,7 @@ public class EntityZombie : Entity
                 DamageSourceBullet attackSource = (DamageSourceBullet)par1;
                 Vector3 hitPoint = attackSource.hitPoint;
                 Vector3 standardHit = new Vector3(transform.position.x, hitPoint.y, transform.position.z);
-                Vector3 newHit = Vector3.Lerp(standardHit, hitPoint, 0.5f);
-                pointRingSpawn = newHit;
+                bloodPoint = Vector3.Lerp(standardHit, hitPoint, 0.5f);
 
 
 
@@ -505,7 +503,7 @@ public class EntityZombie : Entity
                 }
 
                 //Spawn the blood effect
-                ParticleEffectManager.Instance().PlayParticleEffect("Impact Flesh", pointRingSpawn, new Vector3(0, 0, 0));
+                ParticleEffectManager.Instance().PlayParticleEffect("Impact Flesh", bloodPoint, new Vector3(0, 0, 0));
 
                 if(par1 == DamageSource.drowning){
                     ParticleEffectManager.Instance().PlayParticleEffect("Impact Water Ring", this.transform.position + new Vector3(0, 0.5f, 0), Vector3.up);
@@ -554,8 +552,7 @@ public class EntityZombie : Entity
             }
         }
 
-        int chance = UnityEngine.Random.Range(0, 6);
-        if (chance == 0)
+        if (UnityEngine.Random.Range(0, 6) == 0)
         {
             int random_item = itemsToSpawn[UnityEngine.Random.Range(0, itemsToSpawn.Count)];
             GameObjectUtil.SpawnItemStack(new ItemStack(random_item, 1), transform.position + new Vector3(0, 1, 0), true);
