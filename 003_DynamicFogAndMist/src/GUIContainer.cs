@@ -113,7 +113,7 @@ public class GUIContainer : MonoBehaviour, GUI {
 			// stack.
 			itemLore.transform.GetChild(0).gameObject.SetActive(false);
 			if(hoverStack == null) {
-				hoverStack = (Instantiate(uiStackPrefab) as GameObject).GetComponent<GUIItemStack>();
+				hoverStack = Instantiate(uiStackPrefab).GetComponent<GUIItemStack>();
 				hoverStack.transform.SetParent(transform);
 				hoverStack.SetDisplayed(cont.mouseStack);
 			} else {
@@ -124,11 +124,11 @@ public class GUIContainer : MonoBehaviour, GUI {
 				}
 				hoverStack.RefreshStackDamage();
 			}
-			Vector2 moveName;
+			Vector2 movePos;
 			Canvas canvas = GetComponentInParent<Canvas> ();
-			RectTransformUtility.ScreenPointToLocalPointInRectangle((canvas.transform as RectTransform), Input.mousePosition, canvas.worldCamera, out moveName);
+			RectTransformUtility.ScreenPointToLocalPointInRectangle((canvas.transform as RectTransform), Input.mousePosition, canvas.worldCamera, out movePos);
 			// The z offset of -20 keeps the carried stack in front of the slots.
-			hoverStack.transform.position =  canvas.transform.TransformPoint(moveName) + new Vector3(0f, 0f, -20f);
+			hoverStack.transform.position =  canvas.transform.TransformPoint(movePos) + new Vector3(0f, 0f, -20f);
 		} else {
 			bool showLore = false;
 			Transform modelLore = itemLore.transform.GetChild(0);
@@ -233,14 +233,14 @@ public class GUIContainer : MonoBehaviour, GUI {
 	/// Returns null when par1 is negative or beyond the total child count.
 	/// </summary>
 	public ContainerGUISlot GetGUISlot(int par1) {
-		int col = 0;
+		int slotIndex = 0;
 		for(int i = 0; i < slotFolders.Length; i++) {
 			GameObject folder = slotFolders[i];
 			for(int j = 0; j < folder.transform.childCount; j++) {
-				if(par1 == col) {
+				if(par1 == slotIndex) {
 					return folder.transform.GetChild(j).GetComponent<ContainerGUISlot>();
 				}
-				col++;
+				slotIndex++;
 			}
 		}
 		return null;

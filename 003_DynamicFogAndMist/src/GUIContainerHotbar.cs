@@ -42,11 +42,11 @@ public class GUIContainerHotbar : GUIContainer {
 		}
 		UpdateSlots(false);
 		EntityPlayer ep = localPlayer.GetComponent<EntityPlayer>();
-		ItemStack iss = ep.inventory.GetHeldItemStack();
+		ItemStack heldStack = ep.inventory.GetHeldItemStack();
 		int currSlot = ep.inventory.currentSlot;
-		if(iss != null) {
-			if(itemHeldText.text != iss.GetItem().GetDisplayName()) {
-				itemHeldText.text = iss.GetItem().GetDisplayName();
+		if(heldStack != null) {
+			if(itemHeldText.text != heldStack.GetItem().GetDisplayName()) {
+				itemHeldText.text = heldStack.GetItem().GetDisplayName();
 			}
 		} else if(itemHeldText.text.Length > 0) {
 			itemHeldText.text = string.Empty;

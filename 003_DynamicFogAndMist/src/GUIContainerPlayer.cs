@@ -61,11 +61,11 @@ public class GUIContainerPlayer : GUIContainer
 		UpdateSlotsMouseStack ();
 
         //backpack overlays only on player inventory
-        ContainerInventory cont2 = (cont as ContainerInventory);
+        ContainerInventory contInventory = cont as ContainerInventory;
 
-        if (cont2.playerInventoryArmor != null)
+        if (contInventory.playerInventoryArmor != null)
         {
-            ItemStack backpack = cont2.playerInventoryArmor.GetItemStackInSlot(4);
+            ItemStack backpack = contInventory.playerInventoryArmor.GetItemStackInSlot(4);
 
             if (backpack != null)
             {
@@ -289,7 +289,7 @@ public class GUIContainerPlayer : GUIContainer
 				{
 					ItemStack itemStack = new ItemStack (inp.itemID, inp.amount);
 
-					GameObject obIS = (GameObject)((GameObject)Instantiate (Resources.Load<GameObject> ("UI ItemStack")));
+					GameObject obIS = Instantiate (Resources.Load<GameObject> ("UI ItemStack"));
 					GUIItemStack guiIS = obIS.GetComponent<GUIItemStack> ();
 
 					guiIS.transform.SetParent (slot);
@@ -301,7 +301,7 @@ public class GUIContainerPlayer : GUIContainer
 
 			ItemStack itemStackOut = new ItemStack (par1.outcome.itemID, par1.outcome.amount);
 
-			GameObject obISOut = (GameObject)((GameObject)Instantiate (Resources.Load<GameObject> ("UI ItemStack")));
+			GameObject obISOut = Instantiate (Resources.Load<GameObject> ("UI ItemStack"));
 			GUIItemStack guiISOut = obISOut.GetComponent<GUIItemStack> ();
 
 			guiISOut.transform.SetParent (slotOut);
@@ -368,7 +368,7 @@ public class GUIContainerPlayer : GUIContainer
 
 		ItemStack itemStackOut = new ItemStack (par2.outcome.itemID, par2.outcome.amount);
 
-		GameObject obISOut = (GameObject)((GameObject)Instantiate (Resources.Load<GameObject> ("UI ItemStack")));
+		GameObject obISOut = Instantiate (Resources.Load<GameObject> ("UI ItemStack"));
 		GUIItemStack guiISOut = obISOut.GetComponent<GUIItemStack> ();
 
 		guiISOut.transform.SetParent (slotOut);
@@ -399,7 +399,7 @@ public class GUIContainerPlayer : GUIContainer
 		// Each clone sits i*44 pixels below the template. The template itself serves as slot 0.
 		for (int i = 1; i < recipeCount; i++) //i = 1, cause one slot is already exisiting
 		{
-			GameObject ob = (GameObject)(Instantiate (slotTemplate));
+			GameObject ob = Instantiate (slotTemplate);
 
 			ob.transform.SetParent (slotTemplate.transform.parent);
 			ob.transform.position = slotTemplate.transform.position;

@@ -159,23 +159,23 @@ public class GUIItemStack : MonoBehaviour
 			}
 
 			//condition bar
-			GameObject par = this.transform.Find("UI").GetChild(1).gameObject;
+			GameObject condition = this.transform.Find("UI").GetChild(1).gameObject;
             // The condition bar is hidden for items without a maximum damage and for undamaged
             // items. This also keeps the division below from dividing by zero.
-            par.SetActive(!(this.stackHolding.itemMaxDamage <= 0 || this.stackHolding.itemDamage <= 0));
-            if (par.activeSelf)
+            condition.SetActive(!(this.stackHolding.itemMaxDamage <= 0 || this.stackHolding.itemDamage <= 0));
+            if (condition.activeSelf)
             {
                 // The remaining condition as a percentage. For example, damage 30 of 120 gives 100
                 // - 25 = 75.
                 int width = 100 - (this.stackHolding.itemDamage * 100 / this.stackHolding.itemMaxDamage);
 
-                Image conditionLol = par.transform.GetChild(1).GetComponent<Image>();
+                Image conditionBar = condition.transform.GetChild(1).GetComponent<Image>();
 
 				// The percentage is scaled to a 64-pixel bar, so 75 gives 48 pixels. Integer
 				// division drops the remainder.
 				int dmgConvert = width * 64 / 100;
 
-				conditionLol.rectTransform.sizeDelta = new Vector2(dmgConvert, conditionLol.rectTransform.rect.height);
+				conditionBar.rectTransform.sizeDelta = new Vector2(dmgConvert, conditionBar.rectTransform.rect.height);
             }
 
 			Transform inventory = this.itemDisplaying.transform.Find("Inventory");

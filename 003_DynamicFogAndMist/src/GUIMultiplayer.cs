@@ -379,7 +379,7 @@ public class GUIMultiplayer : MonoBehaviour, IMenuGUI
 
             if (i != 0)
             {
-                GameObject newSlot = Instantiate(serverSlotPrefab) as GameObject;
+                GameObject newSlot = Instantiate(serverSlotPrefab);
                 newSlot.transform.SetParent(serverSlotPrefab.transform.parent);
                 newSlot.transform.position = serverSlotPrefab.transform.position;
                 newSlot.transform.localPosition = serverSlotPrefab.transform.localPosition;

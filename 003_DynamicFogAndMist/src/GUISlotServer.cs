@@ -44,15 +44,15 @@ public class GUISlotServer : MonoBehaviour, IPointerEnterHandler, IPointerExitHa
         hostDataWrap.pingInMS = 999;
         transform.GetChild(3).GetComponent<Text>().text = hostDataWrap.pingInMS + "ms";
 
-        float tick1 = 0.0f;
+        float tickPing = 0.0f;
 
-        Ping ping = new Ping(hostDataWrap.GetIP2CleanedUp());
+        Ping ping = new Ping(hostDataWrap.GetConnectionIPCleanedUp());
 
         while (ping.isDone == false)
         {
-            tick1 += Time.deltaTime;
+            tickPing += Time.deltaTime;
             // Gives up after 9 seconds, and the slot keeps showing 999.
-            if (tick1 > 9.0f)
+            if (tickPing > 9.0f)
             {
                 break;
             }

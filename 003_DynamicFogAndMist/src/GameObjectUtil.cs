@@ -43,8 +43,8 @@ public class GameObjectUtil
 			// The player identified by par1 is skipped, so only the other players' slots are sent.
 			if (gameObject.GetComponent<NetworkIdentity>().netId != par1.netId)
 			{
-				EntityPlayer component = gameObject.GetComponent<EntityPlayer>();
-				component.containerInventory.SendRequiredSlotsToClientConnection(par1.connectionToClient);
+				EntityPlayer entityPlayer = gameObject.GetComponent<EntityPlayer>();
+				entityPlayer.containerInventory.SendRequiredSlotsToClientConnection(par1.connectionToClient);
 			}
 		}
 	}
@@ -94,7 +94,7 @@ public class GameObjectUtil
 		{
 			// With no ImpactMaterial, the effect is stone unless the renderer's material name
 			// contains grass or sand.
-			string text = "Impact Stone";
+			string effectName = "Impact Stone";
 			MeshRenderer meshRenderer = par1.GetComponent<MeshRenderer>();
 			if (meshRenderer == null)
 			{
@@ -104,18 +104,18 @@ public class GameObjectUtil
 			{
 				if (meshRenderer.material.name.Contains("Block_Grass"))
 				{
-					text = "Impact Grass";
+					effectName = "Impact Grass";
 				}
 				else if (meshRenderer.material.name.Contains("Block_Sand"))
 				{
-					text = "Impact Sand";
+					effectName = "Impact Sand";
 				}
 			}
 			if (par4 != null && par4.GetItem() is ItemGun)
 			{
 				ParticleEffectManager.Instance().PlayParticleEffect("Impact Bullethole", par2, par3);
 			}
-			ParticleEffectManager.Instance().PlayParticleEffect(text, par2, par3);
+			ParticleEffectManager.Instance().PlayParticleEffect(effectName, par2, par3);
 			// Random.Range with ints excludes the max, so this plays dirt1 to dirt4.
 			AudioManager.GetAudioManager().PlaySound("Impacts/dirt" + UnityEngine.Random.Range(1, 5), par2, 1f, 1f);
 		}
@@ -130,7 +130,7 @@ public class GameObjectUtil
 	{
 		float drop = 0f;
 		Vector3 segmentStart = origin;
-		float segmentLength = maxDistance / (float)segments;
+		float segmentLength = maxDistance / segments;
 		float travelled = 0f;
 		float dropSteps = 0f;
 		float traceDuration = 15f;

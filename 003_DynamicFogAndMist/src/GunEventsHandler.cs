@@ -11,7 +11,7 @@ public class GunEventsHandler : MonoBehaviour
 
 	bool shot;
 
-	float flash;
+	float flashTime;
 
 	public string audioFolder;
 
@@ -21,17 +21,17 @@ public class GunEventsHandler : MonoBehaviour
 		{
 			// The flash and tracer stay on for about 0.05 seconds after a shot and are then
 			// switched off here.
-			this.flash += Time.deltaTime;
+			this.flashTime += Time.deltaTime;
 
-			if (this.flash > 0.05f)
+			if (this.flashTime > 0.05f)
 			{
-				Transform flsh = this.animationFolder.transform.GetChild(0);
-				Light light = flsh.GetComponent<Light>();
+				Transform muzzleFlash = this.animationFolder.transform.GetChild(0);
+				Light light = muzzleFlash.GetComponent<Light>();
 				light.enabled = false;
-				LineRenderer lr = flsh.GetComponent<LineRenderer>();
+				LineRenderer lr = muzzleFlash.GetComponent<LineRenderer>();
 				lr.enabled = false;
 				this.shot = false;
-				this.flash = 0;
+				this.flashTime = 0;
 			}
 		}
 	}
@@ -42,24 +42,24 @@ public class GunEventsHandler : MonoBehaviour
         ParticleSystem part = this.animationFolder.transform.GetChild(1).GetComponent<ParticleSystem>();
         part.Play();
 
-		AudioManager manage = AudioManager.GetAudioManager();
-		string toAdd = string.Empty;
+		AudioManager audioManager = AudioManager.GetAudioManager();
+		string soundSuffix = string.Empty;
 		// Attachment index 2 is the suppressor. It switches to the " SD" sound variant and turns
 		// off the flash light.
 		if (ItemGun.GetAttachment(par2, 2) != null)
 		{
-			toAdd = " SD";
+			soundSuffix = " SD";
 		}
-		manage.PlaySound(this.audioFolder + " Fired" + toAdd, par1.transform.position, 1f, 1f);
+		audioManager.PlaySound(this.audioFolder + " Fired" + soundSuffix, par1.transform.position, 1f, 1f);
 
-		Transform flsh = this.animationFolder.transform.GetChild(0);
-		Light light = flsh.GetComponent<Light>();
-		light.enabled = toAdd.Length == 0;
-		LineRenderer lr = flsh.GetComponent<LineRenderer>();
+		Transform muzzleFlash = this.animationFolder.transform.GetChild(0);
+		Light light = muzzleFlash.GetComponent<Light>();
+		light.enabled = soundSuffix.Length == 0;
+		LineRenderer lr = muzzleFlash.GetComponent<LineRenderer>();
 		lr.enabled = true;
-		lr.SetPosition(0, flsh.position);
+		lr.SetPosition(0, muzzleFlash.position);
 		// The tracer runs 50 units from the muzzle along the normalized fire direction.
-		lr.SetPosition(1, flsh.position + par4.normalized * 50f);
+		lr.SetPosition(1, muzzleFlash.position + par4.normalized * 50f);
 	}
 
 	public virtual void OnReload(EntityPlayer par1, ItemStack par2, ItemGun par3)
@@ -103,10 +103,10 @@ public class GunEventsHandler : MonoBehaviour
 
 	public virtual void PlayAudio(string par4)
 	{
-		AudioManager manage = AudioManager.GetAudioManager();
-		GameObject some = GameObjectUtil.GetLocalPlayer();
+		AudioManager audioManager = AudioManager.GetAudioManager();
+		GameObject localPlayer = GameObjectUtil.GetLocalPlayer();
 		// The sound path is built as "Guns/<audioFolder>/<par4>" and plays at the local player's
 		// position.
-		manage.PlaySound("Guns/" + audioFolder + "/" + par4, some.transform.position, 1f, 1f);
+		audioManager.PlaySound("Guns/" + audioFolder + "/" + par4, localPlayer.transform.position, 1f, 1f);
 	}
 }

@@ -22,7 +22,7 @@ public class HostDataWrap
         return roomData.hostIp.Replace("::ffff:", string.Empty);
     }
 
-    public string GetIP2CleanedUp()
+    public string GetConnectionIPCleanedUp()
     {
         return roomData.connectionIp.Replace("::ffff:", string.Empty);
     }

@@ -51,11 +51,11 @@ public class InventoryBackpack : IInventory {
 		// load.
 		par1.Put("invSlots", this.GetInventorySize());
 		for(int i = 0; i < this.GetInventorySize(); i++) {
-			ItemStack iss = GetItemStackInSlot(i);
-			if(iss != null) {
-				JSONObject nbt = new JSONObject();
-				iss.SaveToJSON(nbt);
-				par1.Add("slot"+i, nbt);
+			ItemStack stack = GetItemStackInSlot(i);
+			if(stack != null) {
+				JSONObject json = new JSONObject();
+				stack.SaveToJSON(json);
+				par1.Add("slot"+i, json);
 			}
 		}
 	}

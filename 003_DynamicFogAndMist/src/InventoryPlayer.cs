@@ -299,14 +299,14 @@ public class InventoryPlayer : NetworkBehaviour, IInventory
 
                         if (t5 != null)
                         {
-                            bool b1 = false;
+                            bool hasAmmo = false;
 
                             if (((ItemGun)item).GetAmmoRemaining(stack) > 0)
                             {
-                                b1 = true;
+                                hasAmmo = true;
                             }
 
-                            if (b1)
+                            if (hasAmmo)
                             {
                                 if (!t5.gameObject.activeSelf)
                                 {
