@@ -29,8 +29,7 @@ public class ItemArmor : Item
         if (par1.itemDamage > 0) {
 		    int diff = par1.itemMaxDamage - par1.itemDamage;
 		    float percent = ((diff * 100F) / par1.itemMaxDamage);
-		    float diffProt = (percent * protection) / 100F;
-		    return diffProt;
+		    return (percent * protection) / 100F;
 	    }
         return protection;
     }

@@ -43,18 +43,18 @@ public class ParticleEffectManager : NetworkBehaviour {
             {
                 return;
             }
-            GameObject gameObject = UnityEngine.Object.Instantiate(prefab);
-            if (!(gameObject != null) || !(gameObject.GetComponent<ParticleSystem>() != null))
+            GameObject effect = UnityEngine.Object.Instantiate(prefab);
+            if (!(effect != null) || !(effect.GetComponent<ParticleSystem>() != null))
             {
                 return;
             }
-            gameObject.transform.position = par2.transform.position + par3;
+            effect.transform.position = par2.transform.position + par3;
             // The prefab must carry a ParticleFollow component as well as a ParticleSystem.
-            gameObject.GetComponent<ParticleFollow>().target = par2.transform;
-            gameObject.GetComponent<ParticleFollow>().offset = par3;
+            effect.GetComponent<ParticleFollow>().target = par2.transform;
+            effect.GetComponent<ParticleFollow>().offset = par3;
             // Spawned effects sit under this manager until the coroutine destroys them.
-            gameObject.transform.SetParent(transform);
-            StartCoroutine(PlayEffect(gameObject.GetComponent<ParticleSystem>()));
+            effect.transform.SetParent(transform);
+            StartCoroutine(PlayEffect(effect.GetComponent<ParticleSystem>()));
         }
     }
 
@@ -78,20 +78,20 @@ public class ParticleEffectManager : NetworkBehaviour {
             {
                 return;
             }
-            GameObject gameObject = UnityEngine.Object.Instantiate(obj as GameObject);
-            if (!(gameObject != null) || !(gameObject.GetComponent<ParticleSystem>() != null))
+            GameObject effect = UnityEngine.Object.Instantiate(obj as GameObject);
+            if (!(effect != null) || !(effect.GetComponent<ParticleSystem>() != null))
             {
                 return;
             }
-            gameObject.transform.position = par2;
+            effect.transform.position = par2;
             // A zero direction keeps the prefab's own rotation, since LookRotation needs a
             // non-zero vector.
             if (par3 != Vector3.zero)
             {
-                gameObject.transform.rotation = Quaternion.LookRotation(par3);
+                effect.transform.rotation = Quaternion.LookRotation(par3);
             }
-            gameObject.transform.SetParent(transform);
-            StartCoroutine(PlayEffect(gameObject.GetComponent<ParticleSystem>()));
+            effect.transform.SetParent(transform);
+            StartCoroutine(PlayEffect(effect.GetComponent<ParticleSystem>()));
         }
     }
 
@@ -209,8 +209,7 @@ public class ParticleEffectManager : NetworkBehaviour {
     /// </summary>
     public override bool OnSerialize(NetworkWriter writer, bool forceAll)
     {
-        bool result = default(bool);
-        return result;
+        return false;
     }
 
     public override void OnDeserialize(NetworkReader reader, bool initialState)

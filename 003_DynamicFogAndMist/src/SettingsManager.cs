@@ -50,10 +50,10 @@ public class SettingsManager
 		{
 			theSettings.Put("antiAliasing", 3);
 			theSettings.Put("quality", 4);
-			theSettings.Put("toggleAmbience", (object)true);
-			theSettings.Put("togglePostProcessing", (object)true);
-			theSettings.Put("showNametag", (object)true);
-			theSettings.Put("showHUD", (object)true);
+			theSettings.Put("toggleAmbience", true);
+			theSettings.Put("togglePostProcessing", true);
+			theSettings.Put("showNametag", true);
+			theSettings.Put("showHUD", true);
 			theSettings.Put("mouseSens", 100);
 			return;
 		}
@@ -84,24 +84,23 @@ public class SettingsManager
 	public static void ApplyClientSettings()
 	{
 		ChatManager.maxCachedMessages = theSettings["chatCachedSize"].AsInt;
-		int asInt = (int)theSettings["display"];
+		int displayIndex = theSettings["display"];
 		// Display index counts from the end of the resolution list, so 0 picks the last entry; an
 		// index past the list length throws.
-		int width = Screen.resolutions[Screen.resolutions.Length - 1 - asInt].width;
-		int height = Screen.resolutions[Screen.resolutions.Length - 1 - asInt].height;
-		int num = (int)theSettings["screen"];
+		int width = Screen.resolutions[Screen.resolutions.Length - 1 - displayIndex].width;
+		int height = Screen.resolutions[Screen.resolutions.Length - 1 - displayIndex].height;
+		int screenMode = theSettings["screen"];
 		// Only screen mode 1 runs windowed; every other value requests fullscreen.
-		Screen.SetResolution(width, height, num != 1);
+		Screen.SetResolution(width, height, screenMode != 1);
 		QualitySettings.SetQualityLevel(theSettings["quality"].AsInt);
 		TEMP_QUALITY = theSettings["quality"].AsInt;
-		int asInt2 = theSettings["antiAliasing"].AsInt;
+		int antiAliasing = theSettings["antiAliasing"].AsInt;
 		// Maps setting 0..3 to 0, 2, 4 or 8 samples; any value above 2, including out-of-range
 		// ones, gives 8.
-		QualitySettings.antiAliasing = ((asInt2 == 0) ? 0 : ((asInt2 == 1) ? 2 : ((asInt2 == 2) ? 4 : 8)));
+		QualitySettings.antiAliasing = ((antiAliasing == 0) ? 0 : ((antiAliasing == 1) ? 2 : ((antiAliasing == 2) ? 4 : 8)));
 		QualitySettings.vSyncCount = (theSettings["toggleVsync"].AsBool ? 1 : 0);
 		// Volume is stored as a whole percentage, e.g. 75 becomes 0.75.
-		float volume = (float)theSettings["volume"].AsInt / 100f;
-		AudioListener.volume = volume;
+		AudioListener.volume = theSettings["volume"].AsInt / 100f;
 		TOGGLE_BLOOD = theSettings["toggleBlood"].AsBool;
 		TOGGLE_BOBBING = theSettings["toggleBobbing"].AsBool;
 		TOGGLE_GRASS = theSettings["toggleGrass"].AsBool;
@@ -110,7 +109,7 @@ public class SettingsManager
 		DISTANCE_CHUNK = LimitToRange(theSettings["distanceChunk"].AsInt, 8, 30);
 		DISTANCE_SHADOW = LimitToRange(theSettings["distanceShadow"].AsInt, 5, 160);
 		// Clamped to 1..200 then scaled, so a stored 100 gives 1.0 and 0 gives 0.01.
-		MOUSE_SENSITIVITY = (float)LimitToRange(theSettings["mouseSens"].AsInt, 1, 200) / 100f;
+		MOUSE_SENSITIVITY = LimitToRange(theSettings["mouseSens"].AsInt, 1, 200) / 100f;
 		QualitySettings.shadowDistance = DISTANCE_SHADOW;
 	}
 
@@ -120,13 +119,13 @@ public class SettingsManager
 		// path.
 		if (!File.Exists("server.properties"))
 		{
-			theServerConfig.Put("name", (object)"My Server");
-			theServerConfig.Put("address", (object)string.Empty);
+			theServerConfig.Put("name", "My Server");
+			theServerConfig.Put("address", string.Empty);
 			theServerConfig.Put("port", 47221);
 			theServerConfig.Put("slots", 16);
-			theServerConfig.Put("public", (object)false);
-			theServerConfig.Put("zombies", (object)true);
-			theServerConfig.Put("official", (object)string.Empty);
+			theServerConfig.Put("public", false);
+			theServerConfig.Put("zombies", true);
+			theServerConfig.Put("official", string.Empty);
 			SaveServerConfig();
 			ReadCommandLineArguments();
 		}
@@ -150,40 +149,40 @@ public class SettingsManager
 			if (commandLineArgs[i] == "-servername")
 			{
 				// Underscores stand in for spaces so a multi-word name fits in one argument.
-				string text = commandLineArgs[i + 1].Replace("_", " ");
-				MonoBehaviour.print("Start Argument: Server Name = " + text);
-				theServerConfig.Put("name", (object)text);
+				string serverName = commandLineArgs[i + 1].Replace("_", " ");
+				MonoBehaviour.print("Start Argument: Server Name = " + serverName);
+				theServerConfig.Put("name", serverName);
 			}
 			if (commandLineArgs[i] == "-serveraddress")
 			{
-				string text2 = commandLineArgs[i + 1];
-				MonoBehaviour.print("Start Argument: Server Address = " + text2);
-				theServerConfig.Put("address", (object)text2);
+				string serverAddress = commandLineArgs[i + 1];
+				MonoBehaviour.print("Start Argument: Server Address = " + serverAddress);
+				theServerConfig.Put("address", serverAddress);
 			}
 			if (commandLineArgs[i] == "-serverport")
 			{
 				// A flag given as the last argument, or a non-numeric value, throws here.
-				int num = int.Parse(commandLineArgs[i + 1]);
-				MonoBehaviour.print("Start Argument: Server Port = " + num);
+				int port = int.Parse(commandLineArgs[i + 1]);
+				MonoBehaviour.print("Start Argument: Server Port = " + port);
 				theServerConfig.Put("port", int.Parse(commandLineArgs[i + 1]));
 			}
 			if (commandLineArgs[i] == "-serverslots")
 			{
-				int num2 = int.Parse(commandLineArgs[i + 1]);
-				MonoBehaviour.print("Start Argument: Server Slots = " + num2);
-				theServerConfig.Put("slots", num2);
+				int slots = int.Parse(commandLineArgs[i + 1]);
+				MonoBehaviour.print("Start Argument: Server Slots = " + slots);
+				theServerConfig.Put("slots", slots);
 			}
 			if (commandLineArgs[i] == "-serverpublic")
 			{
-				bool flag = bool.Parse(commandLineArgs[i + 1]);
-				MonoBehaviour.print("Start Argument: Server Public = " + flag);
-				theServerConfig.Put("public", (object)flag);
+				bool isPublic = bool.Parse(commandLineArgs[i + 1]);
+				MonoBehaviour.print("Start Argument: Server Public = " + isPublic);
+				theServerConfig.Put("public", isPublic);
 			}
 			if (commandLineArgs[i] == "-serverzombies")
 			{
-				bool flag2 = bool.Parse(commandLineArgs[i + 1]);
-				MonoBehaviour.print("Start Argument: Server Zombies = " + flag2);
-				theServerConfig.Put("zombies", (object)flag2);
+				bool zombies = bool.Parse(commandLineArgs[i + 1]);
+				MonoBehaviour.print("Start Argument: Server Zombies = " + zombies);
+				theServerConfig.Put("zombies", zombies);
 			}
 		}
 	}
@@ -210,14 +209,14 @@ public class SettingsManager
 		par1.matchName = theServerConfig["name"];
 		par1.networkPort = theServerConfig["port"].AsInt;
 		par1.maxConnections = theServerConfig["slots"].AsInt;
-		string text = theServerConfig["address"];
+		string address = theServerConfig["address"];
 		// Addresses shorter than two characters, including the empty default, leave the server on
 		// its default binding.
-		if (text != null && text.Length >= 2)
+		if (address != null && address.Length >= 2)
 		{
-			par1.serverBindAddress = text;
+			par1.serverBindAddress = address;
 			par1.serverBindToIP = true;
-			MonoBehaviour.print("Binded IP Address: " + text);
+			MonoBehaviour.print("Binded IP Address: " + address);
 		}
 		SERVER_PUBLIC = theServerConfig["public"].AsBool;
 		SERVER_ZOMBIES = theServerConfig["zombies"].AsBool;

@@ -405,9 +405,9 @@ public class TerrainManager : NetworkBehaviour {
 				
 				GameObject g = null;
 				if(gen.type == 0){
-					g = Instantiate(prefabGrass) as GameObject;
+					g = Instantiate(prefabGrass);
 				} else if(gen.type == 1){
-					g = Instantiate(prefabGrassTall) as GameObject;
+					g = Instantiate(prefabGrassTall);
 				}
 				
 				if(g != null){
