@@ -36,7 +36,7 @@ public class ThreadChunkLayer : ThreadTaskIngame {
 					int groundCount = layer3["groundCount"].AsInt;
 					for (int i = 0; i < groundCount; i++) {
 						JSONObject grass = (JSONObject)layer3["grass" + i];
-						string type = (string)grass["type"];
+						string type = grass["type"];
 						int layer = 3;
 						int grassType = 0;
 						if (type.Contains("Tall")) {
@@ -47,8 +47,7 @@ public class ThreadChunkLayer : ThreadTaskIngame {
 						if (type.Contains("Bush")) {
 							continue;
 						}
-						GenData gen = new GenData(inChunk, grassType, grass["x"].AsFloat, grass["y"].AsFloat, grass["z"].AsFloat, 0f, layer);
-						outGenerate.Add(gen);
+						outGenerate.Add(new GenData(inChunk, grassType, grass["x"].AsFloat, grass["y"].AsFloat, grass["z"].AsFloat, 0f, layer));
 					}
 				}
 			}

@@ -26,7 +26,7 @@ public class ZombieSpawner : NetworkBehaviour
     private int zombieSpawnableRadius = 75;
     private int zombieSpawnableRadiusInner = 35;
 
-    private Vector3 lastPosition = new Vector3(0, 0, 0);
+    private Vector3 lastPosition = Vector3.zero;
     private List<EntityZombie> zombies = new List<EntityZombie>();
 
 
@@ -58,8 +58,8 @@ public class ZombieSpawner : NetworkBehaviour
             {
                 // This counts every tagged zombie in the scene. The per-pass limit below uses only
                 // the zombies this spawner is tracking.
-                int zombies = GameObject.FindGameObjectsWithTag("EntityZombie").Length;
-                if (zombies < this.maxZombies)
+                int zombieCount = GameObject.FindGameObjectsWithTag("EntityZombie").Length;
+                if (zombieCount < this.maxZombies)
                 {
                     if (debug) { print("ZombieSpawner: Updating Zombies"); }
                     UpdateZombies();
@@ -149,7 +149,7 @@ public class ZombieSpawner : NetworkBehaviour
             if (zombies.Count < GetAmountZombiesAllowedToSpawn())
             {
                 //Get a position to spawn the zombies
-                if (lastPosition == new Vector3(0, 0, 0))
+                if (lastPosition == Vector3.zero)
                 {
                     // A vector of zero means "no spot found yet", so a real spawn point at the
                     // world origin would be treated as missing.
@@ -157,7 +157,7 @@ public class ZombieSpawner : NetworkBehaviour
                 }
 
                 //We have a spawning place
-                if (lastPosition != new Vector3(0, 0, 0))
+                if (lastPosition != Vector3.zero)
                 {
                     Vector3 realPosition = new Vector3(lastPosition.x, lastPosition.y, lastPosition.z);
 
@@ -177,7 +177,7 @@ public class ZombieSpawner : NetworkBehaviour
         }
 
         // Clearing the spot makes the next player get a fresh spot 35 to 75 units around them.
-        lastPosition = new Vector3(0, 0, 0);
+        lastPosition = Vector3.zero;
     }
 
     public void SpawnZombie(Vector3 par1)
@@ -186,10 +186,9 @@ public class ZombieSpawner : NetworkBehaviour
         if (isServer)
         {
 
-            Vector3 par1New = par1;
             // Random.Range with ints excludes the max, so the yaw is between 0 and 179 degrees.
             Quaternion spawnRotation = Quaternion.Euler(0, UnityEngine.Random.Range(0, 180), 0);
-            GameObject zombie = (GameObject)Instantiate(this.zombiePrefab, par1New, spawnRotation);
+            GameObject zombie = Instantiate(this.zombiePrefab, par1, spawnRotation);
             // The zombie is tracked before NetworkServer.Spawn so that despawn checks and the
             // allowed count include it.
             zombies.Add(zombie.GetComponent<EntityZombie>());

@@ -62,8 +62,7 @@ public static class Prefabs
 		{
 			if (item != null && slugs.Add(item.slug))
 			{
-				Item model = item;
-				EngineHost.BuildPrefab("Item/" + item.slug, go => ItemModel(go, model));
+				EngineHost.BuildPrefab("Item/" + item.slug, go => ItemModel(go, item));
 			}
 		}
 	}

@@ -1,6 +1,6 @@
 // The start: does what the engine would do to start the game. It applies the command-line settings,
 // registers the layers, assets, prefabs and scenes, loads scene 0, runs frames and feeds the user's
-// input lines (DESIGN.md, "The start") to the engine stand-in.
+// input lines to the engine stand-in.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
