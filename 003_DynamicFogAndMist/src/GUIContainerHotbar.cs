@@ -80,9 +80,9 @@ public class GUIContainerHotbar : GUIContainer {
 						// Names at indices 0 to 14 (the first 15) go in column 1; all the rest go
 						// in column 2.
 						if(i <= 14) {
-							col1 = col1 + string.Empty + name + ""+'\n'+"";
+							col1 = col1 + name + '\n';
 						} else {
-							col2 = col2 + string.Empty + name + ""+'\n'+"";
+							col2 = col2 + name + '\n';
 						}
 					}
 					playerList.transform.Find("Text 1").GetComponent<Text>().text = col1;

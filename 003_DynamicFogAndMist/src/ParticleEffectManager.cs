@@ -44,7 +44,7 @@ public class ParticleEffectManager : NetworkBehaviour {
                 return;
             }
             GameObject effect = UnityEngine.Object.Instantiate(prefab);
-            if (!(effect != null) || !(effect.GetComponent<ParticleSystem>() != null))
+            if (effect == null || effect.GetComponent<ParticleSystem>() == null)
             {
                 return;
             }
@@ -79,7 +79,7 @@ public class ParticleEffectManager : NetworkBehaviour {
                 return;
             }
             GameObject effect = UnityEngine.Object.Instantiate(obj as GameObject);
-            if (!(effect != null) || !(effect.GetComponent<ParticleSystem>() != null))
+            if (effect == null || effect.GetComponent<ParticleSystem>() == null)
             {
                 return;
             }

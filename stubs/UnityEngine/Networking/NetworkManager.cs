@@ -154,7 +154,7 @@ namespace UnityEngine.Networking
 				return;
 			}
 			Transform start = startPositions.Count > 0 ? startPositions[0] : null;
-			GameObject player = (GameObject)Object.Instantiate(playerPrefab, start != null ? start.position : Vector3.zero, start != null ? start.rotation : Quaternion.identity);
+			GameObject player = Object.Instantiate(playerPrefab, start != null ? start.position : Vector3.zero, start != null ? start.rotation : Quaternion.identity);
 			NetworkServer.SpawnPlayer(player);
 		}
 	}
