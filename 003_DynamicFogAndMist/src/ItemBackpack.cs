@@ -23,15 +23,15 @@ public class ItemBackpack : Item
 		}
 
 		par1.stackData = new JSONObject ();
-		int itemExist = 0;
+		int itemsHeld = 0;
 
 		for (int i = 0; i < par2.GetInventorySize (); i++) {
 			if (par2.GetItemStackInSlot(i) != null) {
-				itemExist += 1;
+				itemsHeld += 1;
 			}
 		}
 
-		par1.stackData.Put ("itemsHeld", itemExist);
+		par1.stackData.Put ("itemsHeld", itemsHeld);
 
 		par2.SaveToJSON (par1.stackData);
     }
@@ -51,15 +51,15 @@ public class ItemBackpack : Item
 
 	public override void GetDescription(ItemStack par1, List<string> par2)
 	{
-		int itemExist = 0;
+		int itemsHeld = 0;
 
 		// Reads only the cached count, which stays 0 until SaveInventory first runs. Cyan
 		// highlights a non-empty pack, as in "Holding 3/8 Items."
 		if (par1.stackData != null && par1.stackData.ContainsKey ("itemsHeld")) {
-			itemExist = par1.stackData["itemsHeld"].AsInt;
+			itemsHeld = par1.stackData["itemsHeld"].AsInt;
 		}
 
-		par2.Add ("" + (itemExist > 0 ? "<color=cyan>" : "") + "Holding " + itemExist + "/" + backpackSize + " Items." + (itemExist > 0 ? "</color>" : ""));
+		par2.Add ("" + (itemsHeld > 0 ? "<color=cyan>" : "") + "Holding " + itemsHeld + "/" + backpackSize + " Items." + (itemsHeld > 0 ? "</color>" : ""));
 		par2.Add ("Place in 'Backpack' Slot to Open!");
 	}
 }
