@@ -164,7 +164,7 @@ public class SettingsManager
 				// A flag given as the last argument, or a non-numeric value, throws here.
 				int port = int.Parse(commandLineArgs[i + 1]);
 				MonoBehaviour.print("Start Argument: Server Port = " + port);
-				theServerConfig.Put("port", int.Parse(commandLineArgs[i + 1]));
+				theServerConfig.Put("port", port);
 			}
 			if (commandLineArgs[i] == "-serverslots")
 			{
